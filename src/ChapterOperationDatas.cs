@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ChapterOperationDatas
+{
+    public OperationBase[] m_ChapterOperationDatas;
+}

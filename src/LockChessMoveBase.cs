@@ -1,0 +1,177 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class LockChessMoveBase : LockBase
+{
+    public RectTransform[] m_MoveTrans;
+    public int m_ColCount;
+    /// <summary>
+    /// 区域起点位置
+    /// </summary>
+    public Vector2 m_RegionPos;
+    /// <summary>
+    /// 横向或者纵向距离
+    /// </summary>
+    public Vector2 m_Distance;
+    public int[] m_Key;
+    public int[] m_MyKey;
+
+    protected override void OpenInit()
+    {
+        base.OpenInit();
+        for (int whitePieceIndex = 0, index = 0; whitePieceIndex < m_Key.Length; whitePieceIndex++)
+        {
+            if (m_Key[whitePieceIndex] == -1 || m_Key[whitePieceIndex] == 0)
+            {
+                continue;
+            }
+            int keyRow = m_Key[whitePieceIndex] / m_ColCount;
+            int keyCol = m_Key[whitePieceIndex] % m_ColCount;
+            m_MoveTrans[index].anchoredPosition = new Vector2(keyRow * m_Distance.x, keyCol * m_Distance.y) + m_RegionPos;
+            index++;
+        }
+    }
+
+    public override void Btn_TriggerClick(int index)
+    {
+        if (m_MyKey[index] == 0 || m_MyKey[index] == -1)
+        {
+            return;
+        }
+        int row = index / m_ColCount;
+        int col = index % m_ColCount;
+        int canReplaceIndex = -1;
+        if (col == 0)
+        {
+            if (m_MyKey[index + 1] == 0)
+            {
+                canReplaceIndex = index + 1;
+            }
+            else
+            {
+                int down = index + m_ColCount;
+                int up = index - m_ColCount;
+                if (down < m_MyKey.Length)
+                {
+                    if (m_MyKey[down] == 0)
+                    {
+                        canReplaceIndex = down;
+                    }
+                    else if (m_MyKey[down + 1] == 0)
+                    {
+                        canReplaceIndex = down + 1;
+                    }
+                }
+                if (up >= 0)
+                {
+                    if (m_MyKey[up] == 0)
+                    {
+                        canReplaceIndex = up;
+                    }
+                    else if (m_MyKey[up + 1] == 0)
+                    {
+                        canReplaceIndex = up + 1;
+                    }
+                }
+            }
+        }
+        else if (col == m_ColCount - 1)
+        {
+            if (m_MyKey[index - 1] == 0)
+            {
+                canReplaceIndex = index - 1;
+            }
+            else
+            {
+                int down = index + m_ColCount;
+                int up = index - m_ColCount;
+                if (down < m_MyKey.Length)
+                {
+                    if (m_MyKey[down] == 0)
+                    {
+                        canReplaceIndex = down;
+                    }
+                    else if (m_MyKey[down - 1] == 0)
+                    {
+                        canReplaceIndex = down - 1;
+                    }
+                }
+                if (up >= 0)
+                {
+                    if (m_MyKey[up] == 0)
+                    {
+                        canReplaceIndex = up;
+                    }
+                    else if (m_MyKey[up - 1] == 0)
+                    {
+                        canReplaceIndex = up - 1;
+                    }
+                }
+            }
+        }
+        else if (m_MyKey[index + 1] == 0)
+        {
+            canReplaceIndex = index + 1;
+        }
+        else if (m_MyKey[index - 1] == 0)
+        {
+            canReplaceIndex = index - 1;
+        }
+        else
+        {
+            int down = index + m_ColCount;
+            int up = index - m_ColCount;
+            if (down < m_MyKey.Length)
+            {
+                if (m_MyKey[down] == 0)
+                {
+                    canReplaceIndex = down;
+                }
+                else if (m_MyKey[down - 1] == 0)
+                {
+                    canReplaceIndex = down - 1;
+                }
+                else if (m_MyKey[down + 1] == 0)
+                {
+                    canReplaceIndex = down + 1;
+                }
+            }
+            if (up >= 0)
+            {
+                if (m_MyKey[up] == 0)
+                {
+                    canReplaceIndex = up;
+                }
+                else if (m_MyKey[up - 1] == 0)
+                {
+                    canReplaceIndex = up - 1;
+                }
+                else if (m_MyKey[up + 1] == 0)
+                {
+                    canReplaceIndex = up + 1;
+                }
+            }
+        }
+        if (canReplaceIndex == -1)
+        {
+            return;
+        }
+
+        row = canReplaceIndex / m_ColCount;
+        col = canReplaceIndex % m_ColCount;
+        m_MoveTrans[m_MyKey[index] - 1].DOAnchorPos(new Vector2(col * m_Distance.x, -row * m_Distance.y) + m_RegionPos, 0.1f);
+
+        m_MyKey[canReplaceIndex] = m_MyKey[index];
+        m_MyKey[index] = 0;
+
+        for (int i = 0; i < m_MyKey.Length; i++)
+        {
+            if (m_MyKey[i] != m_Key[i])
+            {
+                return;
+            }
+        }
+
+        LockOpen();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TipConsume
+{
+    public int[] m_TipConsumes;
+
+    public string[] m_TipNamesID;
+
+}
