@@ -37,7 +37,7 @@ public class AnimationEvent : MonoBehaviour
             {
                 WindowManager.Instance.CloseWindow(WindowName.Window_Anim);
                 GameManager.Instance.BackToStart();
-                UIRoot.Instance.HideBlack();
+                UIRoot.Instance.HideBlack(false);
 
             });
         });

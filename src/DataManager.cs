@@ -117,7 +117,36 @@ public enum MissionName
 	Mission2,
 	Mission3,
 	Mission4,
-	Mission5
+	Mission5,
+	Mission_HallUI
+}
+
+// 语言（LanguageText的列）
+public enum Language
+{
+	Chinese = 1,
+	English,
+	German,
+	Russian,
+	French,
+	Japanese,
+	Korean
+}
+
+// 图片文本ID
+public enum SpriteTextId
+{
+}
+
+// 文本ID（以成员名查找）
+public enum t_EnumID
+{
+	LanguageSpecialOfferItem
+}
+
+// 角色名
+public enum ChacaterName
+{
 }
 
 // IAP类型

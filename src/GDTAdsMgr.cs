@@ -54,7 +54,7 @@ public class GDTAdsMgr : MonoBehaviour
     {
         GDTAD.init(AdConst.GDT_AppId, AdConst.GDT_BannerAdId, AdConst.GDT_CubeAdId, AdConst.GDT_InterestitialId);
 
-        DelayCallAction.Instance.DelayStart(2, () =>
+        CoroutineManager.Instance.DelayStart(2, () =>
         {
             LoadInterteristalAd();
             LoadCubeAd();

@@ -41,6 +41,7 @@ public class GameManager : MonoBehaviour {
         LanguageManager.Instance.Init();
 
         ServerBackInfo();
+        IAPManager.Instance.Init(IAPTYPE.GoogleAndIos);
 
         WindowManager.Instance.OpenWindow<Window_Start>(WindowName.Window_Start);
 

@@ -52,7 +52,7 @@ public class IAPManager : IStoreListener
             }
         }
 
-        if (iAPtype == IAPTYPE.NorthAmerica)
+        if (iAPtype == IAPTYPE.GoogleAndIos)
         {
             //统一配置
             var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
@@ -101,14 +101,14 @@ public class IAPManager : IStoreListener
         if (item != null)
         {
             IsBuying = true;
-            if (m_IAPtype == IAPTYPE.NorthAmerica)
+            if (m_IAPtype == IAPTYPE.GoogleAndIos)
             {
-                IAPLoading.Instance.StartLoading();
-                DelayCallAction.Instance.RemoveCoroutine("DelayShowPause");
+                UIRoot.Instance.ShowTransLoading();
+                CoroutineManager.Instance.RemoveCoroutine("DelayShowPause");
 
                 m_IsPurchasing = true;
 
-                DelayCallAction.Instance.AddCoroutine("PurchaseFailed", PurchaseFailed(30));
+                CoroutineManager.Instance.AddCoroutine("PurchaseFailed", PurchaseFailed(30));
                 m_controller.InitiatePurchase(item.Product_ID);
             }
             else if (m_IAPtype == IAPTYPE.AiBei)
@@ -145,14 +145,15 @@ public class IAPManager : IStoreListener
     }
     public void RestoreTransaction()
     {
-        IAPLoading.Instance.StartLoading();
-        DelayCallAction.Instance.RemoveCoroutine("DelayShowPause");
+        UIRoot.Instance.ShowTransLoading();
+        CoroutineManager.Instance.RemoveCoroutine("DelayShowPause");
 
         m_IsPurchasing = true;
-        DelayCallAction.Instance.AddCoroutine("PurchaseFailed", PurchaseFailed(30));
+        CoroutineManager.Instance.AddCoroutine("PurchaseFailed", PurchaseFailed(30));
         m_extensions.GetExtension<IAppleExtensions>().RestoreTransactions((result) =>
         {
-            DelayCallAction.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
+            UIRoot.Instance.CloseLoading();
+            CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
         });
     }
     void IStoreListener.OnInitialized(IStoreController controller, IExtensionProvider extensions)
@@ -171,7 +172,7 @@ public class IAPManager : IStoreListener
     }
     PurchaseProcessingResult IStoreListener.ProcessPurchase(PurchaseEventArgs e)
     {
-        DelayCallAction.Instance.RemoveCoroutine("PurchaseFailed");
+        CoroutineManager.Instance.RemoveCoroutine("PurchaseFailed");
 
         var product = e.purchasedProduct;
 
@@ -183,8 +184,8 @@ public class IAPManager : IStoreListener
             onPaySuccess(true, item);
             IsBuying = false;
         }
-        IAPLoading.Instance.StopLoading();
-        DelayCallAction.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
+        UIRoot.Instance.CloseLoading();
+        CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
 
         return PurchaseProcessingResult.Complete;
     }
@@ -194,13 +195,14 @@ public class IAPManager : IStoreListener
         {
             onPaySuccess(false, null);
         }
-        DelayCallAction.Instance.RemoveCoroutine("PurchaseFailed");
-        IAPLoading.Instance.StopLoading();
+        CoroutineManager.Instance.RemoveCoroutine("PurchaseFailed");
+        UIRoot.Instance.CloseLoading();
+        CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
     }
     IEnumerator PurchaseFailed(float time)
     {
         yield return new WaitForSeconds(time);
-        DelayCallAction.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
+        CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
     }
     IEnumerator DelayShowPause()
     {
@@ -223,7 +225,7 @@ public class IAPManager : IStoreListener
         }
 
         IAPItem item = IAP_Config.GetIAPItemByID(ID);
-        if (m_IAPtype == IAPTYPE.NorthAmerica)
+        if (m_IAPtype == IAPTYPE.GoogleAndIos)
         {
             var all = m_controller.products.all;
             Debug.Log("==============获取到的产品数量===================" + all.Length);
@@ -253,7 +255,7 @@ public class IAPManager : IStoreListener
             IAPItem item = IAP_Config.iAPConfig[i];
             if (item.ID == ID)
             {
-                if (m_IAPtype == IAPTYPE.NorthAmerica)
+                if (m_IAPtype == IAPTYPE.GoogleAndIos)
                 {
                     return item.BuyNum;
                 }

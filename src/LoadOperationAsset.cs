@@ -18,6 +18,10 @@ public partial class LoadAssetOperation : LoadAssetOperationBase
         m_Request = Request;
         m_CallBack = CallBack;
     }
+    public override T GetAsset<T>()
+    {
+        return m_Request.asset as T;
+    }
     public override float GetPrograss()
     {
        return m_Request.progress;

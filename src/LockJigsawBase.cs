@@ -9,6 +9,7 @@ public class LockJigsawBase : LockBase
     protected Window_Bag m_Bag;
     public override void Init(params string[] paramter)
     {
+        m_Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
         for (int i = 0; i < m_Parts.Length; i++)
         {
             m_Parts[i].Init();
@@ -20,7 +21,7 @@ public class LockJigsawBase : LockBase
         if (m_Bag.m_SelectedItem != null && m_Bag.m_SelectedItem.m_Info.m_ItemName.StartsWith(m_PartName))
         {
             int key = int.Parse(m_Bag.m_SelectedItem.m_Info.m_ItemName.Replace(m_PartName, string.Empty)) - 1;
-            GameDataManager.SaveOperationData("Set" + gameObject.name + m_Parts[key]);
+            GameDataManager.SaveOperationData("Set" + gameObject.name + m_Parts[key].name);
 
             m_Bag.UseItem(true);
 

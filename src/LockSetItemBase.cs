@@ -106,7 +106,7 @@ public class LockSetItemBase : LockBase
         {
             ItemInfo info = GameDataManager.GetItemInfo(m_ItemNames[m_MyKey[index]]);
             m_Bag.GetItem(info, true, true);
-            GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, string.Empty);
+            GameDataManager.SaveMissionData(m_OpreationName + "Set" + index, "-1");
             m_MyKey[index] = -1;
             m_Triggers[index].Hide();
         }

@@ -98,7 +98,7 @@ public class Pop2Seesaw : PopBase
 		m_Bag.GetItem(item, true, true);
 		int horiViA = GameDataManager.GetMissionData("SetM2Plate" + index, -1);// 解绑的时候，找出棋子绑着的那个模块
 		m_SetedPlates[horiViA].Remove(index);
-		GameDataManager.SaveMissionData("SetM2Plate" + index, string.Empty);
+		GameDataManager.SaveMissionData("SetM2Plate" + index, "-1");
 		int sum1 = 0;
 		for (int i = 0; i < m_SetedPlates[0].Count; i++)
 		{

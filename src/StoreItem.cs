@@ -88,7 +88,7 @@ public class StoreItem : MonoBehaviour
             if (m_TimeLeft > 0 && timeleft > 0)
             {
                 TimeSpan ts2 = new TimeSpan(0, 0, 0, timeleft);
-                mTimeText.text = string.Format("{0:hh:mm:ss}", ts2);
+                mTimeText.text = string.Format("{0:hh\\:mm\\:ss}", ts2);
             }
             else
             {
