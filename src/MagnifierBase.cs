@@ -17,6 +17,7 @@ public class MagnifierBase : DragBase
 
     public override void Init()
     {
+        base.Init();
         m_MagnifierRegionPos = m_trans.anchoredPosition;
 
         // Example: a picture 800 wide, a mask 200 wide and a rate of 2 give an offset of 300, so

@@ -100,7 +100,19 @@ namespace UnityEngine
             set => m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z);
         }
         public Vector3 anchoredPosition3D { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
+        /// <summary>A new size sends OnRectTransformDimensionsChange to the object's behaviours.</summary>
+        public Vector2 sizeDelta
+        {
+            get => m_SizeDelta;
+            set
+            {
+                if (m_SizeDelta == value) return;
+                m_SizeDelta = value;
+                if (gameObject != null && !gameObject.m_IsAsset && gameObject.activeInHierarchy)
+                    foreach (var c in gameObject.m_Components.ToArray())
+                        if (c is Behaviour b && b.enabled) Messages.Send(b, "OnRectTransformDimensionsChange");
+            }
+        }
         public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
         public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
         public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
