@@ -94,11 +94,12 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A real HTTP GET, started at construction.</summary>
+    /// <summary>A real HTTP GET, started at construction; as in Unity it is never done in the frame that started it.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<byte[]> m_Task;
+        readonly int m_Frame = Time.frameCount;
 
         public WWW(string url)
         {
@@ -108,7 +109,7 @@ namespace UnityEngine
 
         public string url { get; }
         /// <summary>While the request is on its way each poll waits a little real time, so frames keep pace with the network.</summary>
-        public bool isDone => m_Task.IsCompleted || WaitBriefly();
+        public bool isDone => Time.frameCount > m_Frame && (m_Task.IsCompleted || WaitBriefly());
         public override bool keepWaiting => !isDone;
         public byte[] bytes => m_Task.IsCompletedSuccessfully ? m_Task.Result : new byte[0];
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
@@ -116,7 +117,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!m_Task.IsCompleted) return null;
+                if (!isDone) return null;
                 if (m_Task.IsCompletedSuccessfully) return null;
                 var e = m_Task.Exception?.GetBaseException();
                 return e?.Message ?? "Request cancelled";
