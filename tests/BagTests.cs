@@ -192,6 +192,7 @@ public class BagTests : WindowTest
     [Fact]
     public void HintItemsAreReusedAcrossMissions()
     {
+        WriteSave("Mission3", "{\"keys\":[\"WatchChat10\"],\"values\":[\"1\"]}");
         Play(0);
         GameDataManager.SaveSetting("Level0Tip0", "1");
         Common.Btn_Help();
