@@ -12,6 +12,10 @@ namespace DG.Tweening
 {
     public static class ShortcutMethods
     {
+        // Shakes and scrambled characters come from the stand-in's own generator (fixed seed, so runs
+        // repeat), leaving the game's UnityEngine.Random sequence alone.
+        static readonly System.Random s_Random = new System.Random(7);
+
         // ---- the engine: one tween of one value ----
 
         /// <summary>A tween from the value read when it starts to the end worked out from that start.</summary>
@@ -58,7 +62,7 @@ namespace DG.Tweening
         /// (rich-text tags kept whole when richTextEnabled); with scrambling the rest shows random characters.</summary>
         public static Tweener DOText(this Text target, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null)
         {
-            var random = new System.Random();
+            var random = s_Random;
             string chars = string.IsNullOrEmpty(scrambleChars) ? "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789" : scrambleChars;
             var parts = SplitText(endValue ?? "", richTextEnabled);
             return Make(target, duration, () => target.text, s => target.text = s, s => endValue ?? "",
@@ -149,7 +153,7 @@ namespace DG.Tweening
         /// strength, dying out if fadeOut) and ends back on the start rotation.</summary>
         public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool fadeOut = true)
         {
-            var random = new System.Random();
+            var random = s_Random;
             int count = Math.Max(2, (int)Math.Round(vibrato * Math.Max(duration, 0.01f)));
             var points = new Vector3[count + 1];
             for (int i = 1; i < count; i++)
