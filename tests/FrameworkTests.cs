@@ -49,12 +49,13 @@ public class FrameworkTests : GameTest
         Assert.Equal("Level2", SceneManager.GetActiveScene().name);
         Assert.True(GameManager.Instance == null);
         Assert.True(holder != null);
+        UnityEngine.Object.DestroyImmediate(holder.gameObject);
     }
 
     [Fact]
     public void LevelsOfAnUnloadedBundleLogAnErrorAndGiveNoOperation()
     {
-        Player.ResetScene(true);
+        Player.ResetScene();
         new GameObject("GameManager").AddComponent<GameManager>();
         Assert.Null(AssetBundleManager.Instance.LoadLevelAsync(AssetBundleNames.others, "Level2"));
         AssetBundleManager.Instance.LoadLevel(AssetBundleNames.others, "Level2");
@@ -106,7 +107,7 @@ public class FrameworkTests : GameTest
             Assert.True(defaults.Count >= 2);
             Assert.All(defaults, d => Assert.Null(d.Texts));
             Assert.True(failures >= 2);
-            Player.ResetScene(true);
+            Player.ResetScene();
         }
         finally { http.Stop(); }
     }

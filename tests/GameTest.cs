@@ -28,10 +28,10 @@ public abstract class GameTest : IDisposable
     /// <summary>Errors and exceptions logged so far.</summary>
     protected IEnumerable<string> Errors => Log.Where(l => l.StartsWith("Error") || l.StartsWith("Exception"));
 
-    /// <summary>Boots the game from nothing, as the scene's GameManager object does.</summary>
+    /// <summary>Boots the game as the scene's GameManager object does; objects kept across scene loads stay, as in one run of the player.</summary>
     protected void Boot()
     {
-        Player.ResetScene(true);
+        Player.ResetScene();
         Time.timeScale = 1;
         new GameObject("GameManager").AddComponent<GameManager>();
         for (int i = 0; i < 60 && Find("Window_Start(Clone)") == null; i++) Player.Frame();
@@ -46,7 +46,7 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
-        Player.ResetScene(true);
+        Player.ResetScene();
         Time.timeScale = 1;
         Debug.logMessageReceived -= OnLog;
         CultureInfo.CurrentUICulture = m_Culture;
