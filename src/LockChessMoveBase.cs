@@ -25,9 +25,9 @@ public class LockChessMoveBase : LockBase
             {
                 continue;
             }
-            int keyRow = m_Key[whitePieceIndex] / m_ColCount;
-            int keyCol = m_Key[whitePieceIndex] % m_ColCount;
-            m_MoveTrans[index].anchoredPosition = new Vector2(keyRow * m_Distance.x, keyCol * m_Distance.y) + m_RegionPos;
+            int keyRow = whitePieceIndex / m_ColCount;
+            int keyCol = whitePieceIndex % m_ColCount;
+            m_MoveTrans[m_Key[whitePieceIndex] - 1].anchoredPosition = new Vector2(keyCol * m_Distance.x, -keyRow * m_Distance.y) + m_RegionPos;
             index++;
         }
     }
