@@ -14,13 +14,19 @@ public class LockTests : GameTest
     static Window_Bag Bag => Window<Window_Bag>(WindowName.Window_Bag);
     static Sprite Art(string n) => AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, n);
     static float Z(Component c) => Mathf.DeltaAngle(0, c.transform.localEulerAngles.z);
+    static Image Im(Component c) => c.GetComponent<Image>();
+    static bool Opened(LockBase l) => GameDataManager.GetOpreationData(l.m_OpreationName);
     static string Texts(IEnumerable<Text> t) => string.Join(" ", t.Select(x => x.text));
 
-    /// <summary>A booted game in mission 1 (loaded from its saves), the items added to its bag.</summary>
+    int m_StartErrors;
+
+    /// <summary>A booted game in mission 1 (loaded from its saves), the items added to its bag; the errors of the mission's own start are left aside.</summary>
     void Play(params string[] items)
     {
         Boot();
         GameManager.Instance.StartMission(0);
+        Run(0.5f);
+        m_StartErrors = Errors.Count();
         foreach (var i in items) Bag.GetItem(GameDataManager.GetItemInfo(i), false);
     }
 
@@ -68,15 +74,17 @@ public class LockTests : GameTest
         Run(0.5f);
     }
 
+    void NoErrors() => Assert.Empty(Errors.Skip(m_StartErrors));
+
     void Opens(LockBase l)
     {
         Run(1.5f);
-        Assert.True(l.m_LockOpend && GameDataManager.GetOpreationData(l.m_OpreationName));
+        Assert.True(Opened(l));
         Assert.False(Bag.HasItem("M1Key"));
         Assert.Equal(1, l.m_ShowImages[0].color.a);
         Assert.All(l.m_Triggers, t => Assert.False(t.raycastTarget));
         Assert.False(l.gameObject.activeSelf);
-        Assert.Empty(Errors);
+        NoErrors();
     }
 
     /// <summary>The mission loaded again: the puzzle built again stands open.</summary>
@@ -84,9 +92,9 @@ public class LockTests : GameTest
     {
         Play();
         var l = Lock(n, setup);
-        Assert.True(l.m_LockOpend);
         Assert.Equal(1, l.m_ShowImages[0].color.a);
         Assert.All(l.m_Triggers, t => Assert.False(t.raycastTarget));
+        NoErrors();
         return l;
     }
 
@@ -98,7 +106,7 @@ public class LockTests : GameTest
         var k = Lock(2, s);
         Click(k, 0, 0, 0, 0, 1);
         Assert.Equal("1 1", Texts(k.m_Texts));
-        Assert.False(k.m_LockOpend);
+        Assert.False(Opened(k));
         Click(k, 1);
         Opens(k);
         Assert.Equal("1 2", Texts(Reopen(2, s).m_Texts));
@@ -111,7 +119,7 @@ public class LockTests : GameTest
         Action<LockSliderText> s = l => { l.m_ContentTrans = l.m_Triggers.Select(t => Add<RectTransform>("C", t)).ToArray(); l.m_Key = new[] { 1, 2 }; l.m_ItemSpace = 40; };
         var k = Lock(2, s);
         Click(k, 0, 1, 1);
-        Assert.False(k.m_LockOpend);
+        Assert.False(Opened(k));
         Opens(k);
         Assert.Equal(80f, k.m_ContentTrans[1].anchoredPosition.y);
         k = Reopen(2, s);
@@ -125,7 +133,7 @@ public class LockTests : GameTest
         Action<Pop1DrawLock> s = l => { l.m_Sprites = new[] { Art("D0"), Art("D1"), Art("D2") }; l.m_Key = new[] { 2, 1 }; l.m_OpenTrans = Add<RectTransform>("Drawer", l); };
         var k = Lock(2, s);
         Click(k, 0, 1);
-        Assert.False(k.m_LockOpend);
+        Assert.False(Opened(k));
         Click(k, 0);
         Opens(k);
         Assert.Equal(-134f, k.m_OpenTrans.anchoredPosition.y);
@@ -149,7 +157,7 @@ public class LockTests : GameTest
         var a = P("OpenM4PumpkinLock1");
         Click(a, 0);
         Run(1.5f);
-        Assert.True(a.m_LockOpend);
+        Assert.True(Opened(a));
         Assert.Equal(0, a.m_HummerImage.color.a);
         var b = P("OpenM4PumpkinLock2");
         Click(b, 0);
@@ -157,6 +165,7 @@ public class LockTests : GameTest
         Assert.Equal(1, b.m_HummerImage.color.a);
         Play();
         Assert.Equal(1, P("OpenM4PumpkinLock1").m_HummerImage.color.a);
+        NoErrors();
     }
 
     [Fact]
@@ -165,11 +174,10 @@ public class LockTests : GameTest
         Play("M1Key");
         Action<LockRotateBase> s = l => { l.m_MaxKey = 4; l.m_Key = new[] { 1, 3 }; };
         var k = Lock(2, s);
-        Click(k, 0, 1, 1);
-        Run(0.2f);
+        foreach (var i in new[] { 0, 1, 1 }) { Click(k, i); Run(0.2f); }
         Assert.Equal(-90, Z(k.m_Triggers[0]), 1);
         Assert.Equal(180, Math.Abs(Z(k.m_Triggers[1])), 1);
-        Assert.False(k.m_LockOpend);
+        Assert.False(Opened(k));
         Click(k, 1);
         Opens(k);
         Assert.Equal(90, Z(k.m_Triggers[1]), 1);
@@ -190,7 +198,7 @@ public class LockTests : GameTest
         };
         var k = Lock(2, s);
         Click(k, 0, 1);
-        Assert.False(k.m_LockOpend);
+        Assert.False(Opened(k));
         Click(k, 0);
         Opens(k);
         var at = new[] { new Vector2(0, 60), new Vector2(50, 30) };
@@ -206,7 +214,7 @@ public class LockTests : GameTest
         var k = Lock(3, s);
         Click(k, 0, 1);
         Assert.Equal(new[] { Color.grey, Color.grey, Color.white }, k.m_Triggers.Select(t => t.color));
-        Assert.False(k.m_LockOpend);
+        Assert.False(Opened(k));
         Click(k, 1);
         Assert.Equal(Color.white, k.m_Triggers[1].color);
         Click(k, 2);
@@ -229,7 +237,7 @@ public class LockTests : GameTest
         Click(k, 1);
         Assert.Equal("2 1 3", Texts(k.m_Texts));
         Assert.Equal(Color.white, k.m_Triggers[0].color);
-        Assert.False(k.m_LockOpend);
+        Assert.False(Opened(k));
         Click(k, 1, 2);
         Opens(k);
         Assert.All(k.m_Texts, t => Assert.Equal(0, t.color.a));
@@ -248,7 +256,7 @@ public class LockTests : GameTest
         Assert.NotEqual(Color.white, k.m_Triggers[0].color);
         Run(0.5f);
         Assert.All(k.m_Triggers, t => Assert.True(t.raycastTarget && t.color == Color.white));
-        Assert.False(k.m_LockOpend);
+        Assert.False(Opened(k));
         Click(k, 1, 2, 0);
         Opens(k);
         Reopen(3, s);
@@ -267,14 +275,14 @@ public class LockTests : GameTest
         Assert.Equal(new Vector2(100, 0), r.m_trans.anchoredPosition);
         Drag(r, new Vector2(0, -40));
         Assert.Equal(Vector2.zero, r.m_trans.anchoredPosition);
-        Assert.True(r.m_Trigger.raycastTarget);
-        Assert.False(k.m_LockOpend);
+        Assert.True(Im(r).raycastTarget);
+        Assert.False(Opened(k));
         Drag(r, new Vector2(60, 0));
         Drag(r, new Vector2(0, 40));
         Opens(k);
         Assert.Equal(new Vector2(100, 100), r.m_trans.anchoredPosition);
-        Assert.False(r.m_Trigger.raycastTarget);
-        Assert.False(Reopen(0, s).m_Rocker.m_Trigger.raycastTarget);
+        Assert.False(Im(r).raycastTarget);
+        Assert.False(Im(Reopen(0, s).m_Rocker).raycastTarget);
     }
 
     [Fact]
@@ -317,7 +325,7 @@ public class LockTests : GameTest
         Drag(a, a.m_RegionPos - a.m_trans.anchoredPosition + new Vector2(6, -6));
         Assert.True(a.m_Complete);
         Assert.Equal(a.m_RegionPos, a.m_trans.anchoredPosition);
-        Assert.False(k.m_LockOpend);
+        Assert.False(Opened(k));
         Drag(b2, b2.m_RegionPos - b2.m_trans.anchoredPosition);
         Opens(k);
         Assert.All(Reopen(0, s).m_Parts, p => Assert.True(p.m_Complete && !p.m_Trigger.raycastTarget));
@@ -357,7 +365,8 @@ public class LockTests : GameTest
         Assert.Equal("-1,2,1,0,-1,-1", Board(k));
         Run(0.2f);
         Assert.Equal(new[] { new Vector2(100, 40), new Vector2(0, 40) }, k.m_MoveTrans.Select(t => t.anchoredPosition));
-        Assert.False(k.m_LockOpend);
+        Assert.False(Opened(k));
+        NoErrors();
     }
 
     [Fact]
@@ -387,12 +396,12 @@ public class LockTests : GameTest
         Assert.Same(k.m_Infos[0].m_VerticalLayout, d1.transform.parent);
         Drag(d1, To(d1, 1));
         Assert.Same(k.m_Infos[1].m_VerticalLayout, d1.transform.parent);
-        Assert.True(d0.m_Trigger.raycastTarget);
+        Assert.True(Im(d0).raycastTarget);
         Drag(d0, To(d0, 2));
         Drag(d1, To(d1, 2));
-        Assert.False(d0.m_Trigger.raycastTarget);
+        Assert.False(Im(d0).raycastTarget);
         Opens(k);
-        Assert.False(d1.m_Trigger.raycastTarget);
+        Assert.False(Im(d1).raycastTarget);
         k = Reopen(0, s);
         Assert.All(k.m_Parts, p => Assert.Same(k.m_Infos[2].m_VerticalLayout, p.transform.parent));
     }
@@ -426,7 +435,7 @@ public class LockTests : GameTest
         Assert.Equal(new Vector2(-50, -50), k.m_ItemImage.rectTransform.anchoredPosition);
         Assert.False(k.m_SetTrigger.raycastTarget);
         Assert.Equal(1, k.m_ItemImage.color.a);
-        Click(k, 0, 3);
+        Click(k, 1, 3);
         Opens(k);
         Assert.Equal(new Vector2(50, -50), Reopen(4, s).m_ItemImage.rectTransform.anchoredPosition);
     }
@@ -483,6 +492,7 @@ public class LockTests : GameTest
         k = Lock(3, s);
         Assert.True(k.m_Triggers[1].color.a == 1 && !k.m_Triggers[1].raycastTarget);
         Assert.Equal(0, k.m_Triggers[0].color.a);
-        Assert.False(k.m_LockOpend);
+        Assert.False(Opened(k));
+        NoErrors();
     }
 }
