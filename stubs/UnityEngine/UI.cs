@@ -170,7 +170,7 @@ namespace UnityEngine.UI
         public bool childForceExpandHeight { get; set; }
     }
 
-    /// <summary>Stacks its active children from the top down, each below the last with the spacing between.</summary>
+    /// <summary>Stacks its active children from the top down, centred across, each below the last with the spacing between.</summary>
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
         void LateUpdate()
@@ -183,7 +183,7 @@ namespace UnityEngine.UI
                 var le = child.GetComponent<LayoutElement>();
                 if (le != null && le.ignoreLayout) continue;
                 var c = (RectTransform)child;
-                c.anchoredPosition = new Vector2(c.anchoredPosition.x, y - c.sizeDelta.y * (1 - c.pivot.y));
+                c.anchoredPosition = new Vector2(rt.sizeDelta.x * (0.5f - rt.pivot.x) + c.sizeDelta.x * (c.pivot.x - 0.5f), y - c.sizeDelta.y * (1 - c.pivot.y));
                 y -= c.sizeDelta.y + spacing;
             }
         }
