@@ -27,7 +27,7 @@ public class LockChessMoveBase : LockBase
             }
             int keyRow = whitePieceIndex / m_ColCount;
             int keyCol = whitePieceIndex % m_ColCount;
-            m_MoveTrans[m_Key[whitePieceIndex] - 1].anchoredPosition = new Vector2(keyCol * m_Distance.x, -keyRow * m_Distance.y) + m_RegionPos;
+            m_MoveTrans[index].anchoredPosition = new Vector2(keyCol * m_Distance.x, -keyRow * m_Distance.y) + m_RegionPos;
             index++;
         }
     }
