@@ -42,6 +42,7 @@ public class TitleTests : WindowTest
         Assert.True(Now.gameObject.activeInHierarchy);
         Assert.Equal(Text("150"), Common.m_MissionNameText.text);
         Assert.Equal(0, GameDataManager.LastMission);
+        Assert.Empty(Errors);
     }
 
     [Fact]
