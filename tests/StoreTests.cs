@@ -239,8 +239,6 @@ public class StoreTests : GameTest
         try
         {
             Iap.Init(IAPTYPE.AiBei);
-            // AiBei_IAP's static constructor makes the AiBeiIAP object once; a former test's reset may have destroyed it.
-            if (Find("AiBeiIAP") == null) typeof(AiBei_IAP).TypeInitializer.Invoke(null, null);
             OpenStore();
             Assert.Equal("6", ItemText("Gold10", "MoneyText"));
             Press("Gold10");
