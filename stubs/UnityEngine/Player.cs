@@ -68,19 +68,15 @@ namespace UnityEngine
                 if (Live(b)) Messages.Send(b, "OnApplicationPause", paused);
         }
 
-        /// <summary>Destroys everything not marked DontDestroyOnLoad, as loading a scene does (everything: all of it, a new start for tests).</summary>
+        /// <summary>Destroys everything not marked DontDestroyOnLoad, as loading a scene does.</summary>
         public static void ResetScene(bool everything = false)
         {
             foreach (var go in Roots().ToArray())
-                if (!go.m_DontDestroy || everything && !MadeByStaticConstructor(go)) DestroyNow(go);
+                if (everything || !go.m_DontDestroy) DestroyNow(go);
             s_DestroyQueue.Clear();
             s_Timed.Clear();
             s_Objects.RemoveAll(g => g.m_Destroyed);
         }
-
-        // A kept object a static constructor made (GDTAdsMgr, AiBei_IAP) lives as long as the process's static
-        // state: that constructor never runs again to remake it.
-        static bool MadeByStaticConstructor(GameObject go) => go.m_Components.Any(c => c.GetType().TypeInitializer != null);
 
         static bool Live(Behaviour b) => !b.m_Destroyed && b.enabled && b.gameObject.activeInHierarchy;
 
