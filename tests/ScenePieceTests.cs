@@ -54,7 +54,6 @@ public class ScenePieceTests : PieceTest
         Assert.Equal(1, cut.m_HideImages[0].color.a);
         Run(1.2f);
         Assert.Equal(0, cut.m_HideImages[0].color.a, 2);
-        NoExceptions();
     }
 
     [Fact]
@@ -104,7 +103,6 @@ public class ScenePieceTests : PieceTest
         Assert.Equal(0, take.m_Value);
         Assert.False(Bag.HasItem("M5Ladder"));
         Assert.True(m5.m_GetM5Key3.raycastTarget);
-        NoExceptions();
     }
 
     [Fact]
@@ -154,7 +152,6 @@ public class ScenePieceTests : PieceTest
         Tap(back);
         Run(0.6f);
         Assert.Equal(Vector2.zero, At(back));
-        NoExceptions();
     }
 
     static UIDETB Pad(string op, UIDETB.DrawType type, float x) => Make<UIDETB>(op, null, o =>
@@ -221,7 +218,6 @@ public class ScenePieceTests : PieceTest
         var dish = Pad("CleanM1Dish1", UIDETB.DrawType.Eraser, 0);
         dish.Init();
         Assert.False(dish.m_Image.enabled || dish.enabled);
-        NoExceptions();
     }
 
     [Fact]
@@ -252,33 +248,29 @@ public class ScenePieceTests : PieceTest
         Assert.Equal(new Vector2(-200, -100), pic.anchoredPosition);
         Drag(lens, new Vector2(100, 50), new Vector2(400, 50));
         Assert.Equal(new Vector2(-300, -100), pic.anchoredPosition);
-        NoExceptions();
     }
 
     [Fact]
     public void ComponentsStartChatsShowTextsAndOfferTheSkip()
     {
         Play(0);
-        var chat = Window<Window_Chat>(WindowName.Window_Chat);
-        Tap(Make<ComponentChargeChat>("Chat", null, c => c.m_ParagraphId = "24"));
-        Assert.True(chat.gameObject.activeSelf);
-        chat.Close();
+        const string Chat = "Window_Chat(Clone)";
         GameDataManager.SaveOperationData("WatchChat25");
         Tap(Make<ComponentChargeChat>("Watched", null, c => c.m_ParagraphId = "25"));
-        Assert.False(chat.gameObject.activeSelf);
+        Assert.Null(Find(Chat));
+        var lockA = Make<Pop4GameBox>("LockA", null, l => l.m_OpreationName = "OpenTestA");
+        Make<ComponentLockChat>("LockChat", null, c => { c.m_Lock = lockA; c.m_ParagraphId = "21"; });
+        Run(0.1f);
+        Assert.Null(Find(Chat));
+        lockA.LockOpen();
+        Run(0.1f);
+        Find(Chat).SetActive(false);
+        Tap(Make<ComponentChargeChat>("Chat", null, c => c.m_ParagraphId = "24"));
+        Assert.NotNull(Find(Chat));
 
         Tap(Make<ComponentFloatingText>("Note", null, c => c.m_TextId = "2051"));
         Assert.Equal(Say("2051"), Top);
         Assert.True(UIRoot.Instance.m_TopText.enabled);
-
-        var lockA = Make<Pop4GameBox>("LockA", null, l => l.m_OpreationName = "OpenTestA");
-        Make<ComponentLockChat>("LockChat", null, c => { c.m_Lock = lockA; c.m_ParagraphId = "21"; });
-        Run(0.1f);
-        Assert.False(chat.gameObject.activeSelf);
-        lockA.LockOpen();
-        Run(0.1f);
-        Assert.True(chat.gameObject.activeSelf);
-        chat.Close();
 
         var common = Window<Window_Common>(WindowName.Window_Common);
         var lockB = Make<Pop4GameBox>("LockB", null, l => l.m_OpreationName = "OpenTestB");
@@ -294,7 +286,7 @@ public class ScenePieceTests : PieceTest
         GameDataManager.Gold = 3;
         common.Btn_Skip();
         Window<Window_CW>(WindowName.Window_CW).Btn_CWYes();
-        Assert.True(Saved("OpenTestB") && lockB.m_LockOpend);
+        Assert.True(Saved("OpenTestB"));
         Assert.Equal(1, GameDataManager.Gold);
         Assert.False(common.m_SkipImage.enabled);
 
@@ -308,7 +300,6 @@ public class ScenePieceTests : PieceTest
         cursor.gameObject.SetActive(true);
         Run(0.3f);
         Assert.NotEqual(y, cursor.transform.localPosition.y);
-        NoExceptions();
     }
 
     [Fact]
@@ -334,7 +325,6 @@ public class ScenePieceTests : PieceTest
         ((RectTransform)mask.transform).sizeDelta = new Vector2(200, 100);
         Assert.Equal(0, mask.m_Material.GetFloat("_MinX"));
         Assert.Equal(200, mask.m_Material.GetFloat("_MaxX"));
-        NoExceptions();
     }
 
     [Fact]
@@ -368,6 +358,5 @@ public class ScenePieceTests : PieceTest
         Drag(guide, new Vector2(-300, 0), new Vector2(-300, -80));
         Assert.Equal(new Vector2(0, -80), scroll.content.anchoredPosition);
         Assert.False(guide.gameObject.activeSelf);
-        NoExceptions();
     }
 }

@@ -364,7 +364,7 @@ namespace UnityEngine
             switch (m_Waiting)
             {
                 case WaitForSeconds _: return Time.time >= m_WakeTime;
-                case Coroutine co: return co.m_Done;
+                case Coroutine co: return co == this || co.m_Done; // itself: a plain yield (null), one frame
                 case AsyncOperation op: return op.isDone;
                 default: return true;
             }
