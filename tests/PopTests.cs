@@ -38,7 +38,6 @@ public abstract class PieceTest : GameTest
         go.SetActive(on);
         return c;
     }
-    protected static Text[] Texts(Component p, int n) => Enumerable.Range(0, n).Select(i => Make<Text>("T", p)).ToArray();
     protected static RectTransform Rt(Component p, float x = 0, float y = 0) => Make<RectTransform>("R", p, null, x, y);
     protected static Image[] Imgs(Component p, int n, bool button = false, float alpha = 1) =>
         Enumerable.Range(0, n).Select(i => Make<Image>("I" + i, p, m => { if (button) m.gameObject.AddComponent<Button>(); m.color = new Color(1, 1, 1, alpha); }, i * 10)).ToArray();
@@ -75,7 +74,7 @@ public class PopTests : PieceTest
     static Pop4GameBox GameBox() => Pop<Pop4GameBox>(b =>
     {
         b.m_OpreationName = "OpenM4GameBox"; b.m_CompleteClose = true; b.m_Triggers = Imgs(b, 8, true);
-        b.m_Texts = Texts(b, 8);
+        b.m_Texts = Enumerable.Range(0, 8).Select(i => Make<Text>("T", b)).ToArray();
         b.m_ShowImages = Imgs(b, 1, alpha: 0);
     });
 
@@ -228,9 +227,8 @@ public class PopTests : PieceTest
         Assert.True(turnip == null && !Bag.HasItem("M1Turnip") && Bag.HasItem("M1TurnipSlice") && Bag.HasItem("M1Knife"));
 
         Hold("M1Box");
-        var box = Object.FindObjectOfType<M1Box>();
-        box.m_Triggers = Imgs(box, 3, true, 0);
-        box.m_Texts = Texts(box, 3); box.Btn_TriggerClick(0);
+        var box = Object.FindObjectOfType<M1Box>(); // its view, prefabs/M1Box
+        box.Btn_TriggerClick(0);
         Assert.Equal(Say("2012"), Top);
         Pick("M1TurnipSlice");
         for (int i = 0; i < 3; i++) box.Btn_TriggerClick(i);
@@ -242,7 +240,6 @@ public class PopTests : PieceTest
 
         Play(0); Pick("M1Box"); box = Object.FindObjectOfType<M1Box>();
         Assert.True(box.m_OpenGo.activeSelf && !box.m_CloseGo.activeSelf);
-        box.m_StoneImages = Imgs(box, 3, alpha: 0);
         foreach (var c in new[] { "Blue", "Green", "Red" }) { Assert.False(Saved("SetM1AllStones")); Hold("M1Stone" + c); box.Btn_SetStone(); }
         Run(1.1f);
         Assert.True(Saved("SetM1AllStones") && !Bag.HasItem("M1StoneRed") && box.m_StoneImages[2].color.a == 1);
