@@ -248,7 +248,8 @@ public class PopTests : PieceTest
     [Fact]
     public void Mission1ScenePopsTakeTheBroomAndTheMouseTrap()
     {
-        Play(0); Pop1BedDown Bed() => Pop<Pop1BedDown>(p => { p.m_Trigger = Make<Image>("T", p); p.m_BroomTrans = Rt(p); });
+        Play(0);
+        Pop1BedDown Bed() => Pop<Pop1BedDown>(p => { p.m_Trigger = Make<Image>("T", p); p.m_BroomTrans = Rt(p); });
         Pop1MouseHole Hole() => Pop<Pop1MouseHole>(p =>
         {
             var i = Imgs(p, 4, alpha: 0);

@@ -12,7 +12,8 @@ public class ScenePieceTests : PieceTest
     [Fact]
     public void GetOrSetItemTakesItsItemGivesItemsAndCallsTheMission()
     {
-        Play(1); GetOrSetItem Op() => Make<GetOrSetItem>("Op", null, o =>
+        Play(1);
+        GetOrSetItem Op() => Make<GetOrSetItem>("Op", null, o =>
         {
             o.m_OperationName = "SetM2Lollipop"; o.m_NeedItemName = "M2Lollipop"; o.m_FloatingTextId = "2045";
             o.m_ItemDestroy = true; o.m_GetItemName = new[] { "M2Button" }; o.m_HideImages = Imgs(o, 1);
@@ -41,7 +42,8 @@ public class ScenePieceTests : PieceTest
     [Fact]
     public void GetSetItemFlipsBetweenTakingAndPuttingBack()
     {
-        Play(4); GetSetItem Op(bool first) => Make<GetSetItem>("GS", null, o =>
+        Play(4);
+        GetSetItem Op(bool first) => Make<GetSetItem>("GS", null, o =>
         {
             o.m_OperationName = first ? "GetSetM5Ladder1" : "GetSetM5Ladder2";
             o.m_NeedItemName = o.m_ItemName = "M5Ladder"; o.m_FirsetGet = first;
@@ -68,7 +70,8 @@ public class ScenePieceTests : PieceTest
     [Fact]
     public void MoveItemMovesOnceOrBackAndForthAndLoadsMoved()
     {
-        Play(0); MoveItem Op(bool rewind) => Make<MoveItem>("Move", null, o =>
+        Play(0);
+        MoveItem Op(bool rewind) => Make<MoveItem>("Move", null, o =>
         {
             o.m_OperationName = rewind ? "MoveTestA" : "MoveTestB"; o.m_CanRewind = rewind;
             o.m_NeedItemName = rewind ? null : "M1Rag";
