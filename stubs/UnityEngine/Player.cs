@@ -71,8 +71,7 @@ namespace UnityEngine
         /// <summary>Destroys everything not marked DontDestroyOnLoad, as loading a scene does.</summary>
         public static void ResetScene(bool everything = false)
         {
-            foreach (var go in Roots().ToArray())
-                if (everything || !go.m_DontDestroy) DestroyNow(go);
+            DestroyTrees(Roots().Where(go => everything || !go.m_DontDestroy).ToArray());
             s_DestroyQueue.Clear();
             s_Timed.Clear();
             s_Objects.RemoveAll(g => g.m_Destroyed);
@@ -150,28 +149,32 @@ namespace UnityEngine
 
         internal static void DestroyLater(Object obj, float time) => s_Timed.Add((obj, time));
 
+        /// <summary>Destroys whole trees as a scene unload does: every OnDisable first, then every OnDestroy, then the objects.</summary>
+        static void DestroyTrees(GameObject[] roots)
+        {
+            var objects = new List<GameObject>();
+            foreach (var root in roots) Subtree(root, objects);
+            foreach (var o in objects.Where(o => o.activeInHierarchy).ToArray())
+                foreach (var comp in o.m_Components.ToArray()) Deactivate(comp, true);
+            foreach (var o in objects)
+                foreach (var comp in o.m_Components.ToArray())
+                    if (comp is Behaviour b && b.m_Awoken) Messages.Send(b, "OnDestroy");
+            foreach (var root in roots)
+            {
+                root.transform.m_Parent?.m_Children.Remove(root.transform);
+                root.transform.m_Parent = null;
+            }
+            foreach (var o in objects)
+            {
+                foreach (var comp in o.m_Components) comp.m_Destroyed = true;
+                o.m_Destroyed = true;
+            }
+        }
+
         internal static void DestroyNow(Object obj)
         {
             if (obj is null || obj.m_Destroyed) return;
-            if (obj is GameObject go)
-            {
-                var objects = new List<GameObject>();
-                Subtree(go, objects);
-                bool active = go.activeInHierarchy;
-                foreach (var o in objects)
-                    foreach (var comp in o.m_Components.ToArray())
-                        if (active && o.activeInHierarchy) Deactivate(comp, true);
-                foreach (var o in objects)
-                    foreach (var comp in o.m_Components.ToArray())
-                        if (comp is Behaviour b && b.m_Awoken) Messages.Send(b, "OnDestroy");
-                go.transform.m_Parent?.m_Children.Remove(go.transform);
-                go.transform.m_Parent = null;
-                foreach (var o in objects)
-                {
-                    foreach (var comp in o.m_Components) comp.m_Destroyed = true;
-                    o.m_Destroyed = true;
-                }
-            }
+            if (obj is GameObject go) DestroyTrees(new[] { go });
             else if (obj is Component comp)
             {
                 if (comp is Transform) { DestroyNow(comp.gameObject); return; }
