@@ -364,16 +364,16 @@ namespace UnityEngine
             switch (m_Waiting)
             {
                 case WaitForSeconds _: return Time.time >= m_WakeTime;
-                case Coroutine co: return co == this || co.m_Done; // itself: a plain yield (null), one frame
+                case Coroutine co: return co.m_Done;
                 case AsyncOperation op: return op.isDone;
                 default: return true;
             }
         }
 
-        /// <summary>Runs the coroutine on until its next yield, if what it waits for is over.</summary>
+        /// <summary>Runs the coroutine on until its next yield, if what it waits for is over; at most once a frame.</summary>
         internal void Step()
         {
-            if (m_Done || m_StepFrame == Time.frameCount && m_Waiting != null || !Ready()) return;
+            if (m_Done || m_StepFrame == Time.frameCount || !Ready()) return;
             m_StepFrame = Time.frameCount;
             m_Waiting = null;
             while (m_Stack.Count > 0)
@@ -400,7 +400,7 @@ namespace UnityEngine
                     m_Stack.Push(nested);
                     continue;
                 }
-                m_Waiting = y ?? this;
+                m_Waiting = y;
                 if (y is WaitForSeconds w) m_WakeTime = Time.time + w.m_Seconds;
                 return;
             }
