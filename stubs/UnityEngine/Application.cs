@@ -21,13 +21,9 @@ namespace UnityEngine
         static readonly List<string> s_OpenedUrls = new List<string>();
 
         public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
-        public static bool isMobilePlatform => false;
-        public static bool isEditor => false;
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
-        public static string version => "1.0";
-        public static string identifier => "com.example.escape";
 
         /// <summary>The repo's Assets folder, found upward from where the program runs.</summary>
         public static string dataPath
@@ -81,34 +77,27 @@ namespace UnityEngine
             s_OpenedUrls.Add(url);
             Console.WriteLine("[OpenURL] " + url);
         }
-        public static void Quit() => Console.WriteLine("[Quit]");
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 1136;
         public static int height { get; set; } = 640;
-        public static int sleepTimeout { get; set; }
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Time
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Advance()
         {
             frameCount++;
             unscaledDeltaTime = Player.FrameTime;
-            unscaledTime += unscaledDeltaTime;
             realtimeSinceStartup += unscaledDeltaTime;
             deltaTime = unscaledDeltaTime * timeScale;
             time += deltaTime;
@@ -119,12 +108,9 @@ namespace UnityEngine
     {
         static readonly bool[] s_Down = new bool[3], s_Held = new bool[3], s_Up = new bool[3];
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; }
-        public static int touchCount => 0;
         public static bool GetMouseButtonDown(int button) => s_Down[button];
         public static bool GetMouseButton(int button) => s_Held[button];
         public static bool GetMouseButtonUp(int button) => s_Up[button];
-        public static bool GetKeyDown(KeyCode key) => false;
 
         /// <summary>Host/test control: press or release a mouse button at a screen point for the next frame.</summary>
         public static void SetMouseButton(int button, bool down, Vector2 screenPosition)
@@ -141,16 +127,12 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
-
     public static class Debug
     {
         public static void Log(object message) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogException(Exception e) => Write(LogType.Exception, e);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
 
         /// <summary>Raised for every message, for tests that watch the log.</summary>
         public static event Action<LogType, string> logMessageReceived;

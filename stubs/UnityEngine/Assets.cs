@@ -25,8 +25,6 @@ namespace UnityEngine
             }
         }
         public float progress => isDone ? 1f : 0.9f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     public class AssetBundleCreateRequest : AsyncOperation
@@ -36,13 +34,6 @@ namespace UnityEngine
     }
 
     public class AssetBundleRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        public Object asset => isDone ? m_Asset : null;
-        public Object[] allAssets => asset == null ? new Object[0] : new[] { asset };
-    }
-
-    public class ResourceRequest : AsyncOperation
     {
         internal Object m_Asset;
         public Object asset => isDone ? m_Asset : null;
@@ -72,7 +63,7 @@ namespace UnityEngine
         }
 
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
-        public Object LoadAsset(string name, Type type)
+        Object LoadAsset(string name, Type type)
         {
             if (m_Loaded.TryGetValue((name, type), out var asset)) return asset;
             asset = AssetFiles.Load(m_Path, name, type);
@@ -88,9 +79,6 @@ namespace UnityEngine
             return request;
         }
 
-        public bool Contains(string name) => AssetFiles.FindFile(m_Path, name) != null;
-        public string[] GetAllAssetNames() => Directory.Exists(m_Path) ? Directory.GetFiles(m_Path).Select(Path.GetFileNameWithoutExtension).ToArray() : new string[0];
-        public void Unload(bool unloadAllLoadedObjects) { m_Loaded.Clear(); }
     }
 
     /// <summary>The manifest bundle's main asset: the list of bundles.</summary>
@@ -103,7 +91,6 @@ namespace UnityEngine
             m_Bundles = JObject.Parse(text)["bundles"]?.ToObject<string[]>() ?? new string[0];
         }
         public string[] GetAllAssetBundles() => (string[])m_Bundles.Clone();
-        public string[] GetAllDependencies(string assetBundleName) => new string[0];
     }
 
     public static class Resources
@@ -120,8 +107,6 @@ namespace UnityEngine
             if (asset != null) s_Loaded[(path, type)] = asset;
             return asset;
         }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { m_Asset = Load(path, typeof(T)) };
-        public static void UnloadUnusedAssets() { }
     }
 
     /// <summary>Reads assets out of a folder: text files, view files (prefabs), blank art.</summary>
@@ -148,11 +133,12 @@ namespace UnityEngine
         }
     }
 
+    public class AudioClip : Object { }
+
     public class TextAsset : Object
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
         public override string ToString() => text;
     }
 
@@ -194,8 +180,6 @@ namespace UnityEngine
             if (x < 0 || y < 0 || x >= width || y >= height) return;
             m_Pixels[y * width + x] = color;
         }
-        public Color[] GetPixels() => (Color[])m_Pixels.Clone();
-        public void SetPixels(Color[] colors) => m_Pixels = (Color[])colors.Clone();
         public void Apply() { }
     }
 
@@ -204,7 +188,6 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
-        public Vector2 pivot => new Vector2(rect.width / 2, rect.height / 2);
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture.name };
 
@@ -215,36 +198,19 @@ namespace UnityEngine
         }
     }
 
-    public class AudioClip : Object
-    {
-        public float length => 0;
-    }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
 
         public Material(string name) { m_Name = name; }
-        public Material(Shader shader) { m_Name = shader?.name; }
-        public Material(Material source) { m_Name = source.name; foreach (var kv in source.m_Values) m_Values[kv.Key] = kv.Value; }
 
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public void SetFloat(string name, float value) => m_Values[name] = value;
         public float GetFloat(string name) => m_Values.TryGetValue(name, out var v) && v is float f ? f : 0;
-        public void SetInt(string name, int value) => m_Values[name] = (float)value;
-        public int GetInt(string name) => (int)GetFloat(name);
         public void SetVector(string name, Vector4 value) => m_Values[name] = value;
         public Vector4 GetVector(string name) => m_Values.TryGetValue(name, out var v) && v is Vector4 f ? f : default;
-        public void SetColor(string name, Color value) => m_Values[name] = value;
-        public Color GetColor(string name) => m_Values.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         public void SetTexture(string name, Texture value) => m_Values[name] = value;
         public Texture GetTexture(string name) => m_Values.TryGetValue(name, out var v) ? v as Texture : null;
-        public bool HasProperty(string name) => m_Values.ContainsKey(name);
     }
 }

@@ -34,7 +34,7 @@ namespace UnityEngine
         static Object CloneAsset(Object original)
         {
             var copy = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-            foreach (var f in Fields(original.GetType(), true))
+            foreach (var f in Fields(original.GetType()))
                 f.SetValue(copy, f.GetValue(original));
             copy.m_Name = original.name + "(Clone)";
             return copy;
@@ -44,8 +44,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name, false);
             copy.m_ActiveSelf = source.m_ActiveSelf;
-            copy.tag = source.tag;
-            copy.layer = source.layer;
             map[source] = copy;
             map[source.transform] = copy.transform;
             foreach (var c in source.m_Components)
@@ -73,18 +71,17 @@ namespace UnityEngine
         }
 
         /// <summary>The fields Unity would serialize on this type.</summary>
-        internal static IEnumerable<FieldInfo> Fields(Type type, bool all = false)
+        internal static IEnumerable<FieldInfo> Fields(Type type)
         {
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (IsSerialized(f, all)) yield return f;
+                    if (IsSerialized(f)) yield return f;
         }
 
-        static bool IsSerialized(FieldInfo f, bool all)
+        static bool IsSerialized(FieldInfo f)
         {
             if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
-            if (all || f.DeclaringType.Assembly == Engine) return !f.Name.Contains("k__BackingField") || f.DeclaringType.Assembly == Engine;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+            return f.DeclaringType.Assembly == Engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
 
         internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)

@@ -9,7 +9,6 @@ using UnityEngine.UI;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
     public class UnityEvent
@@ -17,23 +16,9 @@ namespace UnityEngine.Events
         [NonSerialized] readonly List<UnityAction> m_Listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => m_Listeners.Add(call);
         public void RemoveListener(UnityAction call) => m_Listeners.Remove(call);
-        public void RemoveAllListeners() => m_Listeners.Clear();
         public void Invoke()
         {
             foreach (var l in m_Listeners.ToArray()) l();
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0>
-    {
-        [NonSerialized] readonly List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) => m_Listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_Listeners.Remove(call);
-        public void RemoveAllListeners() => m_Listeners.Clear();
-        public void Invoke(T0 arg0)
-        {
-            foreach (var l in m_Listeners.ToArray()) l(arg0);
         }
     }
 }
@@ -44,8 +29,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
@@ -60,40 +43,23 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
         public EventSystem currentInputModule { get; }
-        public bool used { get; private set; }
-        public void Use() => used = true;
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public InputButton button { get; set; }
-        public int pointerId { get; set; } = -1;
-        public int clickCount { get; set; }
         public bool dragging { get; set; }
-        public bool useDragThreshold { get; set; } = true;
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
         public BaseRaycaster module;
-        public float distance;
         public int depth;
-        public int index;
         public Vector2 screenPosition;
         public Vector3 worldPosition;
-        public bool isValid => gameObject != null;
     }
 
     public abstract class BaseRaycaster : UIBehaviour
@@ -120,9 +86,6 @@ namespace UnityEngine.EventSystems
             set => s_Current = value;
         }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-
         /// <summary>Every active raycaster's hits, topmost (last drawn) first.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
@@ -130,13 +93,6 @@ namespace UnityEngine.EventSystems
             foreach (var root in Player.Roots().Reverse())
                 foreach (var raycaster in root.GetComponentsInChildren<BaseRaycaster>().Reverse())
                     if (raycaster.isActiveAndEnabled) raycaster.Raycast(eventData, raycastResults);
-        }
-
-        public bool IsPointerOverGameObject()
-        {
-            var results = new List<RaycastResult>();
-            RaycastAll(new PointerEventData(this) { position = Input.mousePosition }, results);
-            return results.Count > 0;
         }
     }
 
@@ -147,8 +103,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, e) => h.OnPointerClick((PointerEventData)e);
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, e) => h.OnPointerDown((PointerEventData)e);
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, e) => h.OnPointerUp((PointerEventData)e);
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, e) => h.OnPointerEnter((PointerEventData)e);
-        public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, e) => h.OnPointerExit((PointerEventData)e);
         public static EventFunction<IInitializePotentialDragHandler> initializePotentialDrag { get; } = (h, e) => h.OnInitializePotentialDrag((PointerEventData)e);
         public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, e) => h.OnBeginDrag((PointerEventData)e);
         public static EventFunction<IDragHandler> dragHandler { get; } = (h, e) => h.OnDrag((PointerEventData)e);
@@ -166,14 +120,6 @@ namespace UnityEngine.EventSystems
             }
             return handlers.Length > 0;
         }
-
-        /// <summary>Executes on the first object up the hierarchy that handles T; that object, or null.</summary>
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            for (Transform t = root?.transform; t != null; t = t.parent)
-                if (Execute(t.gameObject, eventData, callbackFunction)) return t.gameObject;
-            return null;
-        }
     }
 }
 
@@ -188,10 +134,5 @@ namespace UnityEngine
             localPoint = world - (Vector2)rect.position;
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) =>
-            rect.worldRect.Contains((Vector2)Camera.main.ScreenToWorldPoint(screenPoint));
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => Camera.main.WorldToScreenPoint(worldPoint);
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded => true;
     }
 
     public static class SceneManager
@@ -43,11 +42,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine
 {
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
-    }
+    public class AudioListener : Behaviour { }
 
     public class AudioSource : Behaviour
     {
@@ -56,8 +51,6 @@ namespace UnityEngine
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float volume { get; set; } = 1;
-        public bool mute { get; set; }
         /// <summary>A looping clip plays until paused or stopped; a clip that does not loop is silent and so ends at once.</summary>
         public bool isPlaying => m_Playing && loop && m_Clip != null && isActiveAndEnabled;
         /// <summary>The last clip played once, for checks of the effects.</summary>
@@ -65,7 +58,6 @@ namespace UnityEngine
 
         public void Play() { m_Playing = true; }
         public void Pause() { m_Playing = false; }
-        public void UnPause() { m_Playing = true; }
         public void Stop() { m_Playing = false; }
         public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
     }
@@ -79,7 +71,6 @@ namespace UnityEngine
     {
         public GUIStyle button { get; } = new GUIStyle();
         public GUIStyle textArea { get; } = new GUIStyle();
-        public GUIStyle label { get; } = new GUIStyle();
     }
 
     public static class GUI
@@ -95,7 +86,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET, started at construction; as in Unity it is never done in the frame that started it.</summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<byte[]> m_Task;
@@ -123,7 +114,6 @@ namespace UnityEngine
                 return e?.Message ?? "Request cancelled";
             }
         }
-        public float progress => isDone ? 1 : 0;
 
         bool WaitBriefly()
         {
@@ -131,20 +121,16 @@ namespace UnityEngine
             catch (AggregateException) { return true; }
         }
 
-        public void Dispose() { }
     }
 
     /// <summary>The Android bridge: never reached off Android, so any use says so.</summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) => throw new PlatformNotSupportedException("AndroidJavaObject " + className + " off Android");
         protected AndroidJavaObject() { }
-        public void Call(string methodName, params object[] args) => throw new PlatformNotSupportedException(methodName);
-        public T Call<T>(string methodName, params object[] args) => throw new PlatformNotSupportedException(methodName);
         public void CallStatic(string methodName, params object[] args) => throw new PlatformNotSupportedException(methodName);
         public T CallStatic<T>(string methodName, params object[] args) => throw new PlatformNotSupportedException(methodName);
         public T GetStatic<T>(string fieldName) => throw new PlatformNotSupportedException(fieldName);
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -28,7 +28,11 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => $"{name} ({GetType().Name})";
 
-        public int GetInstanceID() => base.GetHashCode();
+        public static void Destroy(Object obj)
+        {
+            if (obj is null || obj.m_Destroyed) return;
+            Player.DestroyAtEndOfFrame(obj);
+        }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
@@ -39,13 +43,7 @@ namespace UnityEngine
         }
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false);
 
-        public static void Destroy(Object obj) => Destroy(obj, 0);
-        public static void Destroy(Object obj, float t)
-        {
-            if (obj is null || obj.m_Destroyed) return;
-            if (t > 0) Player.DestroyLater(obj, Time.time + t);
-            else Player.DestroyAtEndOfFrame(obj);
-        }
+
         public static void DestroyImmediate(Object obj) => Player.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
@@ -95,9 +93,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => !m_Destroyed && m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public void SetActive(bool value)
         {
@@ -112,8 +107,7 @@ namespace UnityEngine
         {
             if (m_Destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             if (type == typeof(Transform) || type == typeof(RectTransform)) return m_Transform;
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
@@ -129,10 +123,7 @@ namespace UnityEngine
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type) => m_Components.FirstOrDefault(c => !c.m_Destroyed && c.GetType().Name == type);
         public T[] GetComponents<T>() => m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -145,15 +136,6 @@ namespace UnityEngine
             if (!includeInactive && !go.activeInHierarchy) return;
             list.AddRange(go.GetComponents<T>());
             foreach (var child in go.m_Transform.m_Children) Collect(child.gameObject, includeInactive, list);
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
         }
 
         public static GameObject Find(string name)
@@ -197,16 +179,11 @@ namespace UnityEngine
         public GameObject gameObject { get => m_GameObject; internal set => m_GameObject = value; }
         public Transform transform => gameObject.m_Transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
     }
@@ -250,11 +227,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = Messages.Find(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(Coroutine routine)
         {
             if (routine == null) return;
@@ -269,13 +241,6 @@ namespace UnityEngine
         {
             foreach (var co in m_Coroutines.ToArray()) co.Stop();
         }
-        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Messages.Invoke(this, Messages.Find(GetType(), methodName), null);
-        }
-        public static void print(object message) => Debug.Log(message);
     }
 
     /// <summary>Finds and calls Unity's messages (Awake, Update, OnApplicationPause...) by name, public or not.</summary>
@@ -307,7 +272,7 @@ namespace UnityEngine
             try
             {
                 object result = m.Invoke(target, args);
-                if (result is IEnumerator routine && target is MonoBehaviour mb && (m.Name == "Start" || m.Name == "OnMouseDown"))
+                if (result is IEnumerator routine && target is MonoBehaviour mb && m.Name == "Start")
                     mb.StartCoroutine(routine);
             }
             catch (TargetInvocationException e)
@@ -324,8 +289,6 @@ namespace UnityEngine
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-
-    public class WaitForEndOfFrame : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -411,16 +374,12 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal Type m_Type0, m_Type1, m_Type2;
+        internal Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {

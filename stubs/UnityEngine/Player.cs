@@ -13,7 +13,6 @@ namespace UnityEngine
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<Object> s_DestroyQueue = new List<Object>();
-        static readonly List<(Object obj, float time)> s_Timed = new List<(Object, float)>();
         static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
 
         /// <summary>Every live object of the scene, in creation order.</summary>
@@ -43,11 +42,6 @@ namespace UnityEngine
                 if (Live(b) && b.m_Started) Messages.Send(b, "LateUpdate");
             foreach (var b in all)
                 if (Live(b) && b.m_Started) Messages.Send(b, "OnGUI");
-            foreach (var t in s_Timed.Where(t => t.time <= Time.time).ToArray())
-            {
-                s_Timed.Remove(t);
-                DestroyNow(t.obj);
-            }
             foreach (var o in s_DestroyQueue.ToArray()) DestroyNow(o);
             s_DestroyQueue.Clear();
             s_Objects.RemoveAll(g => g.m_Destroyed);
@@ -73,7 +67,6 @@ namespace UnityEngine
         {
             DestroyTrees(Roots().Where(go => everything || !go.m_DontDestroy).ToArray());
             s_DestroyQueue.Clear();
-            s_Timed.Clear();
             s_Objects.RemoveAll(g => g.m_Destroyed);
         }
 
@@ -146,8 +139,6 @@ namespace UnityEngine
             }
             if (!s_DestroyQueue.Contains(obj)) s_DestroyQueue.Add(obj);
         }
-
-        internal static void DestroyLater(Object obj, float time) => s_Timed.Add((obj, time));
 
         /// <summary>Destroys whole trees as a scene unload does: every OnDisable first, then every OnDestroy, then the objects.</summary>
         static void DestroyTrees(GameObject[] roots)

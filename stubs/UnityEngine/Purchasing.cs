@@ -45,17 +45,12 @@ namespace UnityEngine.Purchasing
     {
         internal ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
         public string id { get; }
-        public string storeSpecificId => id;
         public ProductType type { get; }
     }
 
     public class ProductMetadata
     {
         public string localizedPriceString => string.Empty;
-        public string localizedTitle => string.Empty;
-        public string localizedDescription => string.Empty;
-        public decimal localizedPrice => 0;
-        public string isoCurrencyCode => string.Empty;
     }
 
     public class Product
@@ -63,9 +58,6 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition) { this.definition = definition; }
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
-        public bool availableToPurchase => true;
-        public bool hasReceipt => false;
-        public string transactionID { get; internal set; }
     }
 
     public class ProductCollection
@@ -124,7 +116,6 @@ namespace UnityEngine.Purchasing
                 if (product == null) m_Listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable);
                 else if (PurchasesSucceed)
                 {
-                    product.transactionID = Guid.NewGuid().ToString();
                     m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
                 }
                 else m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);

@@ -47,8 +47,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
@@ -58,7 +56,6 @@ namespace UnityEngine
             m_Parent.m_Children.Remove(this);
             m_Parent.m_Children.Insert(Math.Max(0, Math.Min(index, m_Parent.m_Children.Count)), this);
         }
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Vector3 position
@@ -83,23 +80,20 @@ namespace UnityEngine
             set => m_LocalEuler = m_Parent == null ? value : value - m_Parent.eulerAngles;
         }
         public Quaternion localRotation { get => Quaternion.Euler(m_LocalEuler); set => m_LocalEuler = value.eulerAngles; }
-        public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
         public void Rotate(Vector3 eulers) => m_LocalEuler += eulers;
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Translate(Vector3 translation) => m_LocalPosition += translation;
     }
 
     public sealed class RectTransform : Transform
     {
         internal Vector2 m_SizeDelta = new Vector2(100, 100);
-        internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_Pivot = new Vector2(0.5f, 0.5f);
+        internal Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
             get => new Vector2(m_LocalPosition.x, m_LocalPosition.y);
             set => m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z);
         }
-        public Vector3 anchoredPosition3D { get => m_LocalPosition; set => m_LocalPosition = value; }
         /// <summary>A new size sends OnRectTransformDimensionsChange to the object's behaviours.</summary>
         public Vector2 sizeDelta
         {
@@ -113,10 +107,7 @@ namespace UnityEngine
                         if (c is Behaviour b && b.enabled) Messages.Send(b, "OnRectTransformDimensionsChange");
             }
         }
-        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
-        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
         public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
-        public Rect rect => new Rect(-m_SizeDelta.x * m_Pivot.x, -m_SizeDelta.y * m_Pivot.y, m_SizeDelta.x, m_SizeDelta.y);
 
         /// <summary>The rectangle in world space (the plain model: scaled by the lossy scale about the pivot).</summary>
         internal Rect worldRect
@@ -137,14 +128,6 @@ namespace UnityEngine
             fourCornersArray[1] = new Vector3(r.xMin, r.yMax, position.z);
             fourCornersArray[2] = new Vector3(r.xMax, r.yMax, position.z);
             fourCornersArray[3] = new Vector3(r.xMax, r.yMin, position.z);
-        }
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            var r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin);
         }
     }
 }

@@ -9,15 +9,10 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
     public sealed class Canvas : Behaviour
     {
         Camera m_WorldCamera;
-        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceCamera;
         public Camera worldCamera { get => m_WorldCamera != null ? m_WorldCamera : Camera.main; set => m_WorldCamera = value; }
-        public float scaleFactor { get; set; } = 1;
-        public int sortingOrder { get; set; }
     }
 }
 
@@ -32,7 +27,6 @@ namespace UnityEngine.UI
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public RectTransform rectTransform => (RectTransform)transform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
         /// <summary>The graphic's own material, made on first use where none was set.</summary>
         public virtual Material material
         {
@@ -40,26 +34,17 @@ namespace UnityEngine.UI
             set => m_Material = value;
         }
         public virtual void SetNativeSize() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
     }
 
     public class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         Sprite m_Sprite;
         float m_FillAmount = 1;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Sprite overrideSprite { get => m_Sprite; set => m_Sprite = value; }
-        public Type type { get; set; }
-        public FillMethod fillMethod { get; set; }
-        public bool preserveAspect { get; set; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-        public Texture mainTexture => m_Sprite?.texture;
 
         public override void SetNativeSize()
         {
@@ -67,30 +52,19 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture { get; set; }
-    }
-
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
     public class Text : MaskableGraphic
     {
         string m_Text = "";
         int m_FontSize = 14;
-        float m_LineSpacing = 1;
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public int fontSize { get => m_FontSize; set => m_FontSize = value; }
-        public float lineSpacing { get => m_LineSpacing; set => m_LineSpacing = value; }
-        public bool supportRichText { get; set; } = true;
-        public TextAnchor alignment { get; set; }
 
         /// <summary>Width of the widest line: half the font size for a narrow character, the whole for a wide one.</summary>
         public float preferredWidth => Lines().Select(l => l.Sum(ch => ch < 0x1100 ? m_FontSize * 0.5f : m_FontSize)).DefaultIfEmpty(0).Max();
-        public float preferredHeight => string.IsNullOrEmpty(VisibleText()) ? 0 : Lines().Length * m_FontSize * m_LineSpacing;
+        public float preferredHeight => string.IsNullOrEmpty(VisibleText()) ? 0 : Lines().Length * m_FontSize;
 
-        string VisibleText() => supportRichText ? System.Text.RegularExpressions.Regex.Replace(m_Text, "<[^>]*>", "") : m_Text;
+        string VisibleText() => System.Text.RegularExpressions.Regex.Replace(m_Text, "<[^>]*>", "");
         string[] Lines() => VisibleText().Split('\n');
     }
 
@@ -101,8 +75,6 @@ namespace UnityEngine.UI
         bool m_Interactable = true;
         public Transition transition { get => m_Transition; set => m_Transition = value; }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => GetComponent<Graphic>(); set { } }
-        public bool IsInteractable() => m_Interactable;
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -120,7 +92,6 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public enum MovementType { Unrestricted, Elastic, Clamped }
-        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         RectTransform m_Content;
         MovementType m_MovementType = MovementType.Elastic;
@@ -132,9 +103,8 @@ namespace UnityEngine.UI
         public MovementType movementType { get => m_MovementType; set => m_MovementType = value; }
         public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
         public bool vertical { get => m_Vertical; set => m_Vertical = value; }
-        public Vector2 velocity { get; set; }
 
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { velocity = Vector2.zero; }
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
             if (m_Content == null) return;
@@ -158,16 +128,12 @@ namespace UnityEngine.UI
     {
         bool m_IgnoreLayout;
         public bool ignoreLayout { get => m_IgnoreLayout; set => m_IgnoreLayout = value; }
-        public float preferredWidth { get; set; } = -1;
-        public float preferredHeight { get; set; } = -1;
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : UIBehaviour
     {
         float m_Spacing;
         public float spacing { get => m_Spacing; set => m_Spacing = value; }
-        public bool childForceExpandWidth { get; set; }
-        public bool childForceExpandHeight { get; set; }
     }
 
     /// <summary>Stacks its active children from the top down, centred across, each below the last with the spacing between.</summary>
@@ -189,8 +155,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
     public class AspectRatioFitter : UIBehaviour
     {
         public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
@@ -209,32 +173,16 @@ namespace UnityEngine.UI
 
     public class BaseMeshEffect : UIBehaviour { }
 
-    public class Shadow : BaseMeshEffect
-    {
-        Color m_EffectColor = new Color(0, 0, 0, 0.5f);
-        Vector2 m_EffectDistance = new Vector2(1, -1);
-        public Color effectColor { get => m_EffectColor; set => m_EffectColor = value; }
-        public Vector2 effectDistance { get => m_EffectDistance; set => m_EffectDistance = value; }
-    }
-
-    public class Outline : Shadow { }
+    public class Outline : BaseMeshEffect { }
 
     public class RectMask2D : UIBehaviour { }
 
-    public class Mask : UIBehaviour
-    {
-        public bool showMaskGraphic { get; set; } = true;
-    }
-
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
         Vector2 m_ReferenceResolution = new Vector2(800, 600);
         float m_MatchWidthOrHeight;
-        ScaleMode m_UiScaleMode = ScaleMode.ScaleWithScreenSize;
         public Vector2 referenceResolution { get => m_ReferenceResolution; set => m_ReferenceResolution = value; }
         public float matchWidthOrHeight { get => m_MatchWidthOrHeight; set => m_MatchWidthOrHeight = value; }
-        public ScaleMode uiScaleMode { get => m_UiScaleMode; set => m_UiScaleMode = value; }
     }
 
     /// <summary>Hits the enabled, raycastTarget graphics of active objects under its canvas whose rect holds the point, topmost first.</summary>
