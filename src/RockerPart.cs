@@ -153,15 +153,16 @@ public class RockerPart : DragBase
 
 
     /// <summary>
-    /// Restores the starting cell and position at once, without a tween; m_RegionPos and the clamp
-    /// bounds are not changed here.
+    /// Restores the starting cell and position at once, without a tween, with that cell's clamp
+    /// bounds.
     /// </summary>
     public void ResetRocker()
     {
         m_Trigger.raycastTarget = true;
         m_NowColIndex = m_DefaultColIndex;
         m_NowRowIndex = m_DefaultRowIndex;
-        m_trans.anchoredPosition = m_DefaultPos;
+        m_RegionPos = m_trans.anchoredPosition = m_DefaultPos;
+        CalculateMinMax();
 
         
     }

@@ -271,8 +271,8 @@ public class LockTests : GameTest
         var r = k.m_Rocker;
         Drag(r, new Vector2(10, 0));
         Assert.Equal(Vector2.zero, r.m_trans.anchoredPosition);
-        Drag(r, new Vector2(60, 5));
-        Assert.Equal(new Vector2(100, 0), r.m_trans.anchoredPosition);
+        Drag(r, new Vector2(-60, 5));
+        Assert.Equal(new Vector2(-100, 0), r.m_trans.anchoredPosition);
         Drag(r, new Vector2(0, -40));
         Assert.Equal(Vector2.zero, r.m_trans.anchoredPosition);
         Assert.True(Im(r).raycastTarget);
