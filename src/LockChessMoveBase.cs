@@ -19,7 +19,7 @@ public class LockChessMoveBase : LockBase
     protected override void OpenInit()
     {
         base.OpenInit();
-        for (int whitePieceIndex = 0, index = 0; whitePieceIndex < m_Key.Length; whitePieceIndex++)
+        for (int whitePieceIndex = 0; whitePieceIndex < m_Key.Length; whitePieceIndex++)
         {
             if (m_Key[whitePieceIndex] == -1 || m_Key[whitePieceIndex] == 0)
             {
@@ -27,8 +27,7 @@ public class LockChessMoveBase : LockBase
             }
             int keyRow = whitePieceIndex / m_ColCount;
             int keyCol = whitePieceIndex % m_ColCount;
-            m_MoveTrans[index].anchoredPosition = new Vector2(keyCol * m_Distance.x, -keyRow * m_Distance.y) + m_RegionPos;
-            index++;
+            m_MoveTrans[m_Key[whitePieceIndex] - 1].anchoredPosition = new Vector2(keyCol * m_Distance.x, -keyRow * m_Distance.y) + m_RegionPos;
         }
     }
 

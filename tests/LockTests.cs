@@ -343,13 +343,13 @@ public class LockTests : GameTest
     public void ChessPiecesMoveIntoTheEmptyCellToTheKey()
     {
         Play("M1Key");
-        var s = Chess(new[] { 1, 0, 2 }, new[] { 1, 2, 0 });
+        var s = Chess(new[] { 2, 0, 1 }, new[] { 2, 1, 0 });
         var k = Lock(3, s);
         Click(k, 1, 0);
-        Assert.Equal("0,1,2", Board(k));
+        Assert.Equal("0,2,1", Board(k));
         Click(k, 1, 2);
         Opens(k);
-        var at = new[] { new Vector2(-100, 40), new Vector2(0, 40) };
+        var at = new[] { new Vector2(0, 40), new Vector2(-100, 40) };
         Assert.Equal(at, k.m_MoveTrans.Select(t => t.anchoredPosition));
         Assert.Equal(at, Reopen(3, s).m_MoveTrans.Select(t => t.anchoredPosition));
     }
