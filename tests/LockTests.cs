@@ -404,6 +404,7 @@ public class LockTests : GameTest
         Assert.False(Im(d1).raycastTarget);
         k = Reopen(0, s);
         Assert.All(k.m_Parts, p => Assert.Same(k.m_Infos[2].m_VerticalLayout, p.transform.parent));
+        Assert.Same(k.m_Parts[1].transform, k.m_Infos[2].m_VerticalLayout.GetChild(0));
     }
 
     [Fact]
