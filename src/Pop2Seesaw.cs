@@ -41,8 +41,8 @@ public class Pop2Seesaw : PopBase
 			sum2 += m_Weight[m_SetedPlates[1][i]];
 		}
 		int res = sum1 - sum2;
-		m_SeesawTrans.Rotate(new Vector3(0, 0, res * 3));
-		m_PointerTrans.Rotate(new Vector3(0, 0, res * 3));
+		m_SeesawTrans.Rotate(new Vector3(0, 0, res * 2));
+		m_PointerTrans.Rotate(new Vector3(0, 0, res * 2));
 
 		if (GameDataManager.GetOpreationData("OpenM2Seesaw"))
 		{

@@ -213,7 +213,7 @@ public class PopTests : PieceTest
 
         Play(1); s = Seesaw();
         Assert.True(s.m_PlateImages[1].transform.parent == s.transform && s.m_PlateImages[2].transform.parent == s.m_HorizontalTrans[0]);
-        Assert.True(Z(s.m_SeesawTrans) > 0);
+        Assert.Equal(10, Z(s.m_SeesawTrans), 1);
     }
 
     [Fact]
