@@ -4,6 +4,7 @@
 //   call OBJECT METHOD [ARGS]  invoke a method of a component of that active object, then run a frame
 //   show [OBJECT]              print the active objects under UIRoot (or OBJECT) as a tree
 //   pause / resume             send OnApplicationPause(true/false)
+//   click X Y                  press the left button at that screen point for a frame, then release it
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -41,8 +42,18 @@ public static class Program
             case "show": Show(words.Length > 1 ? Find(words[1]) : Find("UIRoot"), 0); break;
             case "pause": Player.Pause(true); Player.Frame(); break;
             case "resume": Player.Pause(false); Player.Frame(); break;
-            default: Console.WriteLine("! commands: wait S | call OBJECT METHOD [ARGS] | show [OBJECT] | pause | resume"); break;
+            case "click": Click(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture))); break;
+            default: Console.WriteLine("! commands: wait S | call OBJECT METHOD [ARGS] | show [OBJECT] | pause | resume | click X Y"); break;
         }
+    }
+
+    /// <summary>A finger's tap: the left button down at that point for a frame, then up; the pointer stays there.</summary>
+    static void Click(Vector2 point)
+    {
+        Input.SetMouseButton(0, true, point);
+        Player.Frame();
+        Input.SetMouseButton(0, false, point);
+        Player.Frame();
     }
 
     /// <summary>The active object of that name (or that name + "(Clone)"); "Name#2" is the second of that name, "A/B" a path.</summary>
