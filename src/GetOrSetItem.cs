@@ -24,6 +24,8 @@ public class GetOrSetItem : OperationBase, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
+        if (m_Value == 1)
+            return;
 
         Window_Bag bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
 

@@ -52,7 +52,7 @@ public class MoveItem : OperationBase, IPointerClickHandler
         {
             if(bag.IsSelect(m_NeedItemName))
             {
-                if(m_ItemDestroy)
+                if(m_ItemDestroy && (m_CanRewind || m_Value == 0))
                     bag.UseItem(m_ItemDestroy);
             }
             else

@@ -30,11 +30,13 @@ public class ScenePieceTests : PieceTest
         Play(1); op = Op(); op.Init();
         Assert.True(op.m_HideImages[0].color.a == 0 && op.m_ShowImages[0].color.a == 1);
 
-        // With a delay the mission's Pre method runs at once, the images change after it.
-        var cut = Make<GetOrSetItem>("Cut", null, o => { o.m_OperationName = "CutM2Rope"; o.m_DelayStart = 1; o.m_HideImages = Imgs(o, 1); });
+        // With a delay the mission's Pre method runs at once, the images change after it; a
+        // second tap meanwhile gives nothing more.
+        var cut = Make<GetOrSetItem>("Cut", null, o => { o.m_OperationName = "CutM2Rope"; o.m_DelayStart = 1; o.m_HideImages = Imgs(o, 1); o.m_GetItemName = new[] { "M2Key" }; });
         var knife = ((Mission2)Mission).m_KnifeImage;
-        knife.color = Color.clear; Tap(cut);
-        Assert.True(knife.color.a == 1 && Saved("CutM2Rope")); Run(0.9f);
+        knife.color = Color.clear; Tap(cut); Tap(cut);
+        Assert.True(knife.color.a == 1 && Saved("CutM2Rope"));
+        Assert.Single(Bag.GetComponentsInChildren<BagItem>(), b => b.m_Info?.m_ItemName == "M2Key"); Run(0.9f);
         Assert.Equal(1, cut.m_HideImages[0].color.a); Run(1.2f);
         Assert.Equal(0, cut.m_HideImages[0].color.a, 2);
     }
@@ -74,7 +76,7 @@ public class ScenePieceTests : PieceTest
         MoveItem Op(bool rewind) => Make<MoveItem>("Move", null, o =>
         {
             o.m_OperationName = rewind ? "MoveTestA" : "MoveTestB"; o.m_CanRewind = rewind;
-            o.m_NeedItemName = rewind ? null : "M1Rag";
+            o.m_NeedItemName = rewind ? null : "M1Rag"; o.m_ItemDestroy = !rewind;
             o.m_MoveInfos = new[] { new MoveInfo { m_Trans = Rt(o), m_TargetPos = V(100, 0), m_Time = 0.5f } };
             o.Init();
         });
@@ -90,9 +92,9 @@ public class ScenePieceTests : PieceTest
         Click(once);
         Assert.Equal(Vector2.zero, At(once));
         Hold("M1Rag"); Click(once);
+        Assert.True(At(once) == V(100, 0) && !Bag.HasItem("M1Rag"));
+        Hold("M1Rag"); Click(once);
         Assert.True(At(once) == V(100, 0) && Bag.HasItem("M1Rag"));
-        Click(once);
-        Assert.Equal(V(100, 0), At(once));
 
         Play(0); back = Op(true); once = Op(false);
         Assert.True(At(back) == V(100, 0) && At(once) == V(100, 0));
