@@ -83,7 +83,8 @@ public class HttpRequestManager : MonoBehaviour {
             }
             if (FailedRequest)
             {
-                Request(url, finishCallBack, FailedDefaultInit, FailedRequest);
+                yield return new WaitForSeconds(1f);
+                Request(url, finishCallBack, false, FailedRequest);
             }
         }
     }

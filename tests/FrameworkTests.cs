@@ -103,9 +103,12 @@ public class FrameworkTests : GameTest
 
             var defaults = new List<GameData>();
             HttpRequestManager.Instance.Request<GameData>($"http://127.0.0.1:{port}/fail", defaults.Add);
-            for (int i = 0; i < 200 && defaults.Count < 2; i++) Player.Frame();
-            Assert.True(defaults.Count >= 2);
-            Assert.All(defaults, d => Assert.Null(d.Texts));
+            // one default object, then it asks again a second later
+            for (int i = 0; i < 200 && failures == 0; i++) Player.Frame();
+            Run(0.5f);
+            Assert.Equal(1, failures);
+            for (int i = 0; i < 200 && failures < 2; i++) Player.Frame();
+            Assert.Null(Assert.Single(defaults).Texts);
             Assert.True(failures >= 2);
             Player.ResetScene();
         }
