@@ -107,9 +107,9 @@ public class RockerPart : DragBase
                     m_Trigger.raycastTarget = true;
                 });
                 CalculateMinMax();
-                // The index is the column plus the row times m_RowCount. On the default 3 by 3
+                // The index is the column plus the row times m_ColCount. On the default 3 by 3
                 // grid, row 2 and column 1 give 1 + 2 * 3 = 7.
-                int NowIndex = m_NowColIndex + m_NowRowIndex * m_RowCount;
+                int NowIndex = m_NowColIndex + m_NowRowIndex * m_ColCount;
                 m_Lock.AddMyKey(NowIndex, tweener);
             }
 
@@ -143,7 +143,7 @@ public class RockerPart : DragBase
                     m_Trigger.raycastTarget = true;
                 });
                 CalculateMinMax();
-                int NowIndex = m_NowColIndex + m_NowRowIndex * m_RowCount;
+                int NowIndex = m_NowColIndex + m_NowRowIndex * m_ColCount;
                 m_Lock.AddMyKey(NowIndex, tweener);
             }
         }

@@ -266,7 +266,8 @@ public class LockTests : GameTest
     public void RockerStepsThroughTheKeyedCellsAndResetsOnAWrongPath()
     {
         Play("M1Key");
-        Action<LockRockerBase> s = l => { l.m_Key = "52"; l.m_Rocker = Add<RockerPart>("Rocker", l); l.m_Rocker.m_Lock = l; };
+        // three rows of four cells: the home cell (1,1) is 5, one right is 6, then one up is 2
+        Action<LockRockerBase> s = l => { l.m_Key = "62"; l.m_Rocker = Add<RockerPart>("Rocker", l); l.m_Rocker.m_Lock = l; l.m_Rocker.m_ColCount = 4; };
         var k = Lock(0, s);
         var r = k.m_Rocker;
         Drag(r, new Vector2(10, 0));
