@@ -216,8 +216,9 @@ public class Window_Chat : WindowBase
         base.Close();
         if (m_FinishedCallBack != null)
         {
-            m_FinishedCallBack();
+            System.Action FinishedCallBack = m_FinishedCallBack;
             m_FinishedCallBack = null;
+            FinishedCallBack();
         }
     }
 

@@ -87,7 +87,8 @@ public class MissionTests : GameTest
         int calls = 0;
         Assert.True(Window_Chat.ChargeStartChat("18", false));
         Window_Chat.SetFinishCallBack(() => calls++);
-        Window_Chat.SetFinishCallBack(() => calls += 10);
+        // the last one registers the following chat's callback, as a chain of chats does
+        Window_Chat.SetFinishCallBack(() => { calls += 10; Window_Chat.SetFinishCallBack(() => calls += 100); });
         var chat = Chat;
         Run(0.1f);
         chat.Btn_ContentClick();
@@ -116,7 +117,7 @@ public class MissionTests : GameTest
         Assert.False(GameDataManager.GetOpreationData("WatchChat18"));
         Assert.True(Window_Chat.ChargeStartChat("18", false));
         ClickThroughChat();
-        Assert.Equal(11, calls);
+        Assert.Equal(111, calls);
     }
 
     [Fact]
