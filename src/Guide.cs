@@ -101,8 +101,8 @@ public class Guide : MonoBehaviour, IPointerClickHandler,IDragHandler ,IEndDragH
             List<RaycastResult> AllHitResult = new List<RaycastResult>();
             EventSystem.current.RaycastAll(eventData, AllHitResult);
             // Index 0 is taken to be this overlay, which InitClick made the last sibling, so index
-            // 1 is the element beneath it.
-            m_Scroll = AllHitResult[1].gameObject.GetComponent<ScrollRect>();
+            // 1 is the element beneath it, the scroll view itself or a child of it.
+            m_Scroll = AllHitResult[1].gameObject.GetComponentInParent<ScrollRect>();
             if(m_Scroll == null)
             {
                 return;

@@ -245,7 +245,7 @@ public class ScenePieceTests : PieceTest
         Play(0); var layer = Rt(UIRoot.Instance); // above the windows
         int clicks = 0;
         Make<Button>("Target", layer, b => { b.gameObject.AddComponent<Image>(); b.onClick.AddListener(() => clicks++); }, 300, 100);
-        var scroll = Make<ScrollRect>("Scroll", layer, s => { s.gameObject.AddComponent<Image>(); s.content = Rt(s); }, -300);
+        var scroll = Make<ScrollRect>("Scroll", layer, s => { s.gameObject.AddComponent<Image>(); s.content = Make<Image>("Content", s).rectTransform; }, -300);
         var guide = Make<Guide>("Guide", layer, g => { g.gameObject.AddComponent<Image>(); g.m_FingerTrans = Make<Image>("Finger", g, f => f.raycastTarget = false).rectTransform; });
         var mat = guide.GetComponent<Image>().material;
         bool done = false;

@@ -124,6 +124,13 @@ namespace UnityEngine
             return null;
         }
         public T[] GetComponents<T>() => m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray();
+        /// <summary>The first T on this object or the nearest ancestor that has one.</summary>
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+                if (t.gameObject.GetComponent(typeof(T)) is T c) return c;
+            return default;
+        }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
