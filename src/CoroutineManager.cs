@@ -68,7 +68,8 @@ public class CoroutineManager : MonoBehaviour
 
     private IEnumerator Delay(int Frame ,System.Action Action)
     {
-        yield return Frame;
+        for (int i = 0; i < Frame; i++)
+            yield return null;
         Action();
     }
 

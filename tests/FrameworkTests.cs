@@ -1,4 +1,4 @@
-// Jobs 56 and 57: AssetBundleManager's loads and scene loads, HttpRequestManager.Request.
+// Jobs 56 and 57: AssetBundleManager's loads and scene loads, HttpRequestManager.Request; CoroutineManager's frame delay.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -50,6 +50,16 @@ public class FrameworkTests : GameTest
         Assert.True(GameManager.Instance == null);
         Assert.True(holder != null);
         UnityEngine.Object.DestroyImmediate(holder.gameObject);
+    }
+
+    [Fact]
+    public void DelayStartWaitsItsFrames()
+    {
+        Boot();
+        int frame = 0, start = Time.frameCount;
+        CoroutineManager.Instance.DelayStart(3, () => frame = Time.frameCount);
+        Run(0.4f);
+        Assert.Equal(start + 3, frame);
     }
 
     [Fact]
