@@ -75,6 +75,7 @@ public class Window_Tips : WindowBase
 		// Skips the text refresh while the stored language matches the current one.
 		if (m_NowLanguage == GameDataManager.Language)
 			return;
+		m_NowLanguage = GameDataManager.Language;
 		m_TitleText.SetText (TextID.TipTitle);
 		m_TitleText2.text = m_TitleText.text;
 		for (int i = 0; i < m_TipItemPool.Count; i++) {
