@@ -211,15 +211,20 @@ public class UIDETB : OperationBase, IPointerDownHandler, IPointerUpHandler
         {
             if (RectTransformUtility.ScreenPointToLocalPointInRectangle(m_trans, Input.mousePosition, m_canvas.worldCamera, out m_endPos))
             {
-                DrawDiamond(m_endPos);
+                m_DrawShapeMethod(m_endPos);
 
                 Vector2 midPos = (m_startPos + m_endPos) / 2;
 
-                DrawDiamond(midPos);
+                m_DrawShapeMethod(midPos);
             }
 
             m_startPos = m_endPos;
         }
+    }
+
+    private void OnDestroy()
+    {
+        Destroy(m_nowTex);
     }
 
     private void DrawCircle(Vector2 position)
