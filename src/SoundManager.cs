@@ -68,7 +68,7 @@ public class SoundManager : MonoBehaviour
             ac = AssetBundleManager.Instance.LoadAsset<AudioClip>(AssetBundleNames.sounds, SoundName.ToString());
             m_ACDic.Add(SoundName, ac);
         }
-        m_ASBGM.PlayOneShot(ac);
+        m_ASEffect.PlayOneShot(ac);
     }
     public void PlayBGM()
     {

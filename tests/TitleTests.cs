@@ -179,11 +179,11 @@ public class TitleTests : WindowTest
         Assert.False(sound.m_ASBGM.isPlaying);
         Assert.Equal("OFF", Setting.m_SoundText.text);
         sound.PlayEffect(SoundName.pickup);
-        Assert.Equal("button", sound.m_ASBGM.lastOneShot.name);
+        Assert.Equal("button", sound.m_ASEffect.lastOneShot.name);
         Setting.Btn_SoundClick();
         Assert.True(sound.m_ASBGM.isPlaying);
         sound.PlayEffect(SoundName.pickup);
-        Assert.Equal("pickup", sound.m_ASBGM.lastOneShot.name);
+        Assert.Equal("pickup", sound.m_ASEffect.lastOneShot.name);
         Setting.Btn_SoundClick();
 
         Boot();
