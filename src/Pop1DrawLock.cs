@@ -13,6 +13,6 @@ public class Pop1DrawLock : LockSpriteBase
     public override void LockOpen()
     {
         base.LockOpen();
-        m_OpenTrans.DOAnchorPosY(-134, 0.5f);
+        m_OpenTrans.DOAnchorPosY(-135, 0.5f);
     }
 }

@@ -136,7 +136,7 @@ public class LockTests : GameTest
         Assert.False(Opened(k));
         Click(k, 0);
         Opens(k);
-        Assert.Equal(-134f, k.m_OpenTrans.anchoredPosition.y);
+        Assert.Equal(-135f, k.m_OpenTrans.anchoredPosition.y);
         k = Reopen(2, s);
         Assert.Equal("D2 D1", string.Join(" ", k.m_Triggers.Select(t => t.sprite.name)));
         Assert.Equal(-135f, k.m_OpenTrans.anchoredPosition.y);
