@@ -3,7 +3,8 @@
  * from the controller's object name joined with the piece's name. Init restores a placed piece as
  * fixed and non-interactive, or an unplaced one at its saved position. When the controller needs
  * pieces to be set first, a piece without its Set flag is left untouched. Each drag end saves the
- * position, checks it against m_RegionPos, and then asks the controller to re-check the puzzle.
+ * position, checks it against m_RegionPos (a piece that fits saves m_RegionPos, where it snaps), and
+ * then asks the controller to re-check the puzzle.
  */
 using DG.Tweening;
 using UnityEngine;
@@ -86,6 +87,8 @@ public class JigsawPart : DragBase
             if(Mathf.Abs(m_trans.anchoredPosition.y - m_RegionPos.y) <= m_MistakeValue)
             {
                 GameDataManager.SaveOperationData(m_KeyName + "Complete");
+                GameDataManager.SaveMissionData(m_KeyName + "PosX",m_RegionPos.x.ToString());
+                GameDataManager.SaveMissionData(m_KeyName + "PosY",m_RegionPos.y.ToString());
                 m_Trigger.raycastTarget = false;
                 m_Trigger.rectTransform.DOAnchorPos(m_RegionPos,0.1f);
                 m_Complete = true;
