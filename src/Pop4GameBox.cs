@@ -25,6 +25,8 @@ public class Pop4GameBox : LockBase
     public override void Btn_TriggerClick(int index)
     {
         m_MyKey[m_NowIndex] = index;
+        m_Texts[m_NowIndex].text = m_Keys[index];
+        m_Texts[m_NowIndex].color = Color.white;
         if (m_NowIndex + 1 >= m_Values.Length)
         {
             for (int i = 0; i < m_MyKey.Length; i++)
@@ -44,11 +46,6 @@ public class Pop4GameBox : LockBase
                 }
             }
             LockOpen();
-        }
-        else
-        {
-            m_Texts[m_NowIndex].text = m_Keys[index];
-            m_Texts[m_NowIndex].color = Color.white;
         }
         m_NowIndex++;
     }
