@@ -225,7 +225,7 @@ public class AdManager : MonoBehaviour
         SelfBannerHiden();
         if (bottmBannerShowCount > 0 && !AdUtil.IsBuyAd)
         {
-            gameObject.SetActive(true);
+            adObject.SetActive(true);
             if (AdUtil.Instance.IsBottomBannerInitOk)
             {
                 AdUtil.Instance.ShowBannerAd();

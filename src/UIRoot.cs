@@ -117,7 +117,8 @@ public class UIRoot : MonoBehaviour
     {
         m_LoadingBg.color = Color.black;
         m_LoadingBg.raycastTarget = true;
-        m_LoadingSignTweener.Restart(true, -1);
+        if (ShowLoadIcon)
+            m_LoadingSignTweener.Restart(true, -1);
     }
     public void CloseLoading(bool Fade=false)
     {
