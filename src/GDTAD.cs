@@ -9,9 +9,9 @@ public class GDTAD
     /// <param name="bannerAdId"></param>
     /// <param name="cubeAdId"></param>
     /// <param name="interestitialId"></param>
-    public static void init(string APP_ID,string bannerAdId, string cubeAdId, string interestitialId)
+    public static void init(string appId,string bannerAdId, string cubeAdId, string interestitialId)
     {
-        GDT_AD_Android.initGDTArg(APP_ID, bannerAdId, cubeAdId, interestitialId);
+        GDT_AD_Android.initGDTArg(appId, bannerAdId, cubeAdId, interestitialId);
     }
     /// <summary>
     /// 加载广点通横幅广告

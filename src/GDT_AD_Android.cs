@@ -20,14 +20,14 @@ public class GDT_AD_Android : MonoBehaviour
     /// <param name="bannerAdId"></param>
     /// <param name="cubeAdId"></param>
     /// <param name="interestitialId"></param>
-    public static void initGDTArg(string APP_ID, string bannerAdId, string cubeAdId, string interestitialId)
+    public static void initGDTArg(string appId, string bannerAdId, string cubeAdId, string interestitialId)
     {
         if (Application.platform != RuntimePlatform.Android)
         {
             return;
         }
         AndroidJavaObject mAndroidJavaObject = AndroidJavaClassMgr.Instance.GetCurrentActivity();
-        androidCall.CallStatic("init",mAndroidJavaObject, APP_ID, bannerAdId, cubeAdId, interestitialId);
+        androidCall.CallStatic("init",mAndroidJavaObject, appId, bannerAdId, cubeAdId, interestitialId);
     }
     /// <summary>
     /// 加载广点通横幅广告
@@ -123,13 +123,11 @@ public class GDT_AD_Android : MonoBehaviour
     /// <returns></returns>
     public static bool IsBannerLoadReady()
     {
-        bool isBannerLoadReady = false;
         if (Application.platform != RuntimePlatform.Android)
         {
-            return isBannerLoadReady;
+            return false;
         }
-        isBannerLoadReady=androidCall.CallStatic<bool>("IsBannerLoadReady");
-        return isBannerLoadReady;
+        return androidCall.CallStatic<bool>("IsBannerLoadReady");
     }
     /// <summary>
     /// 对应插页广告是否加载完毕
@@ -137,13 +135,11 @@ public class GDT_AD_Android : MonoBehaviour
     /// <returns></returns>
     public static bool IsInterstitialLoadReady()
     {
-        bool IsInterstitialLoadReady = false;
         if (Application.platform != RuntimePlatform.Android)
         {
-            return IsInterstitialLoadReady;
+            return false;
         }
-        IsInterstitialLoadReady = androidCall.CallStatic<bool>("IsInterstitialLoadReady");
-        return IsInterstitialLoadReady;
+        return androidCall.CallStatic<bool>("IsInterstitialLoadReady");
     }
     /// <summary>
     /// 对应视频广告是否加载完毕
@@ -151,12 +147,10 @@ public class GDT_AD_Android : MonoBehaviour
     /// <returns></returns>
     public static bool IsCubeAdLoadReady()
     {
-        bool IsCubeAdLoadReady = false;
         if (Application.platform != RuntimePlatform.Android)
         {
-            return IsCubeAdLoadReady;
+            return false;
         }
-        IsCubeAdLoadReady = androidCall.CallStatic<bool>("IsCubeAdLoadReady");
-        return IsCubeAdLoadReady;
+        return androidCall.CallStatic<bool>("IsCubeAdLoadReady");
     }
 }

@@ -56,11 +56,11 @@ public class GetOrSetItem : OperationBase, IPointerClickHandler
         {
             CoroutineManager.Instance.DelayStart(m_DelayStart, SmoothHandle);
         
-            var prem = MissionManager.Instance.m_MissionNow.GetType().GetMethod("Pre" + m_OperationName);
+            var preMethod = MissionManager.Instance.m_MissionNow.GetType().GetMethod("Pre" + m_OperationName);
 
-            if (prem != null)
+            if (preMethod != null)
             {
-                prem.Invoke(MissionManager.Instance.m_MissionNow, null);
+                preMethod.Invoke(MissionManager.Instance.m_MissionNow, null);
             }
         }
         else

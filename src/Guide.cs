@@ -68,9 +68,9 @@ public class Guide : MonoBehaviour, IPointerClickHandler,IDragHandler ,IEndDragH
 
         // The finger first moves to a point offset by (10,10) from the target, then moves back and
         // forth between that point and the target until Complete kills its tweens.
-        Vector2 TargetPos = Pos + new Vector2(10, 10);
+        Vector2 StartPos = Pos + new Vector2(10, 10);
         m_FingerImage.color = Color.white;
-        m_FingerTrans.DOAnchorPos(TargetPos, 0.5f).OnComplete(() =>{
+        m_FingerTrans.DOAnchorPos(StartPos, 0.5f).OnComplete(() =>{
             m_FingerTrans.DOAnchorPos(Pos, 0.5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
         });
       

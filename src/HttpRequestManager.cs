@@ -58,14 +58,14 @@ public class HttpRequestManager : MonoBehaviour {
         if (request.isDone && string.IsNullOrEmpty(error))
         {
             byte[] bytes = System.Convert.FromBase64String(request.text);
-            string str = System.Text.Encoding.UTF8.GetString(bytes);
-            Debug.Log(string.Format("Receive:{0}", str));
+            string json = System.Text.Encoding.UTF8.GetString(bytes);
+            Debug.Log(string.Format("Receive:{0}", json));
 
-            T Class = JsonUtility.FromJson<T>(str);
+            T data = JsonUtility.FromJson<T>(json);
 
             if (finishCallBack != null)
             {
-                finishCallBack(Class);
+                finishCallBack(data);
             }
         }
         else
@@ -75,10 +75,10 @@ public class HttpRequestManager : MonoBehaviour {
             {
                 System.Type type = typeof(T);
 
-                T Class = (T)type.Assembly.CreateInstance(type.FullName);
+                T data = (T)type.Assembly.CreateInstance(type.FullName);
                 if (finishCallBack != null)
                 {
-                    finishCallBack(Class);
+                    finishCallBack(data);
                 }
             }
             if (FailedRequest)

@@ -19,15 +19,15 @@ public class LockChessMoveBase : LockBase
     protected override void OpenInit()
     {
         base.OpenInit();
-        for (int whitePieceIndex = 0; whitePieceIndex < m_Key.Length; whitePieceIndex++)
+        for (int cell = 0; cell < m_Key.Length; cell++)
         {
-            if (m_Key[whitePieceIndex] == -1 || m_Key[whitePieceIndex] == 0)
+            if (m_Key[cell] == -1 || m_Key[cell] == 0)
             {
                 continue;
             }
-            int keyRow = whitePieceIndex / m_ColCount;
-            int keyCol = whitePieceIndex % m_ColCount;
-            m_MoveTrans[m_Key[whitePieceIndex] - 1].anchoredPosition = new Vector2(keyCol * m_Distance.x, -keyRow * m_Distance.y) + m_RegionPos;
+            int keyRow = cell / m_ColCount;
+            int keyCol = cell % m_ColCount;
+            m_MoveTrans[m_Key[cell] - 1].anchoredPosition = new Vector2(keyCol * m_Distance.x, -keyRow * m_Distance.y) + m_RegionPos;
         }
     }
 

@@ -20,9 +20,9 @@ public class Mission1 : MissionBase
         {
             if (GameDataManager.m_BagData[i] == "M1Knife2")
             {
-                Window_Bag m_Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-                m_Bag.GetItem(GameDataManager.GetItemInfo("M1Knife"), false, true);
-                m_Bag.DeleteItem("M1Knife2");
+                Window_Bag bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+                bag.GetItem(GameDataManager.GetItemInfo("M1Knife"), false, true);
+                bag.DeleteItem("M1Knife2");
             }
         }
         Window_Chat.ChargeStartChat("1");

@@ -267,12 +267,12 @@ public class Mission4 : MissionBase
 			m_StarValues[index] = 1;
 			m_StarTriggers[index].Show();
 		}
-		string path = string.Empty;
+		string starPattern = string.Empty;
 		for (int i = 0; i < m_StarValues.Length; i++)
 		{
-			path += m_StarValues[i];
+			starPattern += m_StarValues[i];
 		}
-		if (path == "11111110000")
+		if (starPattern == "11111110000")
 		{
 			GameDataManager.SaveOperationData("CompleteM4Stars");
 			for (int i = 0; i < m_StarTriggers.Length; i++)

@@ -48,12 +48,12 @@ public class Pop1MouseHole : PopBase
 
     public void Btn_SetMouseTrip()
     {
-        Window_Bag m_Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-        if (m_Bag.IsSelect("M1MouseTrap"))
+        Window_Bag bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+        if (bag.IsSelect("M1MouseTrap"))
         {
             GameDataManager.SaveOperationData("SetM1MouseTrap");
             m_SetMouseTrip = true;
-            m_Bag.UseItem();
+            bag.UseItem();
             m_SetMouseTripImage.Show();
             m_BrandImage.Show();
             m_SetTrigger.raycastTarget = false;

@@ -96,8 +96,8 @@ public class Pop2Seesaw : PopBase
 		m_PlateTrans[index].SetParent(transform);
 		ItemInfo item = GameDataManager.GetItemInfo("M2Plate" + index);
 		m_Bag.GetItem(item, true, true);
-		int horiViA = GameDataManager.GetMissionData("SetM2Plate" + index, -1);// 解绑的时候，找出棋子绑着的那个模块
-		m_SetedPlates[horiViA].Remove(index);
+		int side = GameDataManager.GetMissionData("SetM2Plate" + index, -1);// 解绑的时候，找出棋子绑着的那个模块
+		m_SetedPlates[side].Remove(index);
 		GameDataManager.SaveMissionData("SetM2Plate" + index, "-1");
 		int sum1 = 0;
 		for (int i = 0; i < m_SetedPlates[0].Count; i++)

@@ -68,9 +68,9 @@ public class StoreItem : MonoBehaviour
     void LanguageTitle()
     {
 
-        string m_Title = LanguageManager.Instance.GetText(t_EnumID.LanguageSpecialOfferItem.ToString());
-        int m_BuyNum = IAPManager.Instance.GetBuyNumByID(m_ID);
-        mTitle.text = m_Title.Replace("[num]", m_BuyNum.ToString());
+        string title = LanguageManager.Instance.GetText(t_EnumID.LanguageSpecialOfferItem.ToString());
+        int buyNum = IAPManager.Instance.GetBuyNumByID(m_ID);
+        mTitle.text = title.Replace("[num]", buyNum.ToString());
     }
     /// <summary>
     /// 刷新价格

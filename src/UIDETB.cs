@@ -40,7 +40,7 @@ public class UIDETB : OperationBase, IPointerDownHandler, IPointerUpHandler
 
     protected int m_radius;                             //擦除图片的半径
     protected int m_halfRadius;
-    protected int m_sqrtRadius;
+    protected int m_sqrRadius;
     protected float m_maxAlpha;
     protected Vector2 m_Ratio;                // 贴图大小比坐标系宽度的比例
     protected Vector2 m_halfSizedelta;
@@ -151,7 +151,7 @@ public class UIDETB : OperationBase, IPointerDownHandler, IPointerUpHandler
     {
         m_radius = m_BrushScale / 2;
         m_halfRadius = m_radius / 2;
-        m_sqrtRadius = m_radius * m_radius;
+        m_sqrRadius = m_radius * m_radius;
 
         m_trans = transform as RectTransform;
         m_halfSizedelta = m_trans.sizeDelta *0.5f;
@@ -249,7 +249,7 @@ public class UIDETB : OperationBase, IPointerDownHandler, IPointerUpHandler
             {
 
                 //制作为一个圆
-                if (i * i + j * j >= m_sqrtRadius)
+                if (i * i + j * j >= m_sqrRadius)
                     continue;
 
                 int y = posY + j;

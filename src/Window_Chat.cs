@@ -41,7 +41,7 @@ public class Window_Chat : WindowBase
         base.Init(Name);
         m_CursorTrans.DOAnchorPosY(-50, 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo).SetAutoKill(false).Pause();
         m_MaskImage.rectTransform.sizeDelta = UIRoot.Instance.m_FullScreenSize;
-        m_ChNames = new string[4] { LanguageManager.Instance.GetText("" + 1083), LanguageManager.Instance.GetText("" + 1082), LanguageManager.Instance.GetText("" + 1084), string.Empty };
+        m_ChNames = new string[4] { LanguageManager.Instance.GetText("1083"), LanguageManager.Instance.GetText("1082"), LanguageManager.Instance.GetText("1084"), string.Empty };
         m_ChSprites = new Sprite[4] { AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, "Boy"), AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, "Girl"), null, null };
         m_DefaultMaskSprite = m_MaskImage.sprite;
     }
@@ -105,7 +105,7 @@ public class Window_Chat : WindowBase
     {
         int CharacterID = GameDataManager.m_ChatManDic[m_TextsId[m_NowIndex]];
         string name = m_ChNames[CharacterID];
-        string str = LanguageManager.Instance.GetText("" + m_TextsId[m_NowIndex]);
+        string str = LanguageManager.Instance.GetText(m_TextsId[m_NowIndex]);
         int NowSpeakSiteID = -1;
 
         if (m_ChNameTexts[0].text.Equals(name))
@@ -152,7 +152,7 @@ public class Window_Chat : WindowBase
         // 说话人变了的情况
         else
         {
-            int NowSpeakSiteId = (m_LastSide + 1) % 2;
+            int NewSpeakSiteID = (m_LastSide + 1) % 2;
 
             if (m_ChImages[m_LastSide].sprite != null)
             {
@@ -166,25 +166,25 @@ public class Window_Chat : WindowBase
 
             if (m_ChSprites[CharacterID] != null)
             {
-                m_ChImages[NowSpeakSiteId].sprite = m_ChSprites[CharacterID];
-                m_ChImages[NowSpeakSiteId].SetNativeSize();
-                m_ChImages[NowSpeakSiteId].color = Color.white;
+                m_ChImages[NewSpeakSiteID].sprite = m_ChSprites[CharacterID];
+                m_ChImages[NewSpeakSiteID].SetNativeSize();
+                m_ChImages[NewSpeakSiteID].color = Color.white;
             }
             else
             {
-                m_ChImages[NowSpeakSiteId].color = Color.clear;
+                m_ChImages[NewSpeakSiteID].color = Color.clear;
             }
             
             if (string.IsNullOrEmpty(name))
             {
-                m_ChNameBgTrans[NowSpeakSiteId].sizeDelta = new Vector2(0, m_ChNameBgTrans[NowSpeakSiteId].sizeDelta.y);
+                m_ChNameBgTrans[NewSpeakSiteID].sizeDelta = new Vector2(0, m_ChNameBgTrans[NewSpeakSiteID].sizeDelta.y);
             }
             else
             {
-                m_ChNameTexts[NowSpeakSiteId].text = name;
-                m_ChNameBgTrans[NowSpeakSiteId].DOSizeDelta(new Vector2(m_ChNameTexts[NowSpeakSiteId].preferredWidth + 60, m_ChNameBgTrans[NowSpeakSiteId].sizeDelta.y), 0.1f);
+                m_ChNameTexts[NewSpeakSiteID].text = name;
+                m_ChNameBgTrans[NewSpeakSiteID].DOSizeDelta(new Vector2(m_ChNameTexts[NewSpeakSiteID].preferredWidth + 60, m_ChNameBgTrans[NewSpeakSiteID].sizeDelta.y), 0.1f);
             }
-            m_LastSide = NowSpeakSiteId;
+            m_LastSide = NewSpeakSiteID;
         }
         m_ContentText.text = string.Empty;
         m_ContentText.DOText(str, m_PerWordSpeed * str.Length).OnComplete(() =>
