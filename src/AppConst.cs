@@ -7,8 +7,7 @@ public class AppConst : MonoBehaviour
     {
         get
         {
-            string url = "https://store.example/app/10000";
-            return url;
+            return "https://store.example/app/10000";
         }
     }
 
@@ -16,8 +15,7 @@ public class AppConst : MonoBehaviour
     {
         get
         {
-            string url = "https://store.example/developer/10000";
-            return url;
+            return "https://store.example/developer/10000";
         }
     }
 

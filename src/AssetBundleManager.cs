@@ -60,8 +60,6 @@ public class AssetBundleManager : MonoBehaviour
     /// <param name="LoadedAssetBundle">AssetBundle对象</param>
     public bool GetLoadedAssetBundle(AssetBundleNames AssetBundleName, out LoadedAssetBundle LoadedAssetBundle)
     {
-        LoadedAssetBundle = null;
-
         if (!m_LoadedAssetBundles.TryGetValue(AssetBundleName, out LoadedAssetBundle))
         {
             return false;
@@ -128,12 +126,12 @@ public class AssetBundleManager : MonoBehaviour
     private void Update()
     {
         List<AssetBundleNames> NewLoadedAssetBundles = new List<AssetBundleNames>();
-        foreach (var value in m_AssetBundleRequests)
+        foreach (var request in m_AssetBundleRequests)
         {
-            if (value.Value.isDone)
+            if (request.Value.isDone)
             {
-                m_LoadedAssetBundles.Add(value.Key, new LoadedAssetBundle(value.Value.assetBundle));
-                NewLoadedAssetBundles.Add(value.Key);
+                m_LoadedAssetBundles.Add(request.Key, new LoadedAssetBundle(request.Value.assetBundle));
+                NewLoadedAssetBundles.Add(request.Key);
             }
         }
         for (int i = 0; i < NewLoadedAssetBundles.Count; i++)

@@ -19,8 +19,7 @@ public class HotAir : MonoBehaviour
 
     private void Awake()
     {
-        Image img = GetComponent<Image>();
-        m_Material = img.material;
+        m_Material = GetComponent<Image>().material;
     }
 
     private void OnEnable()

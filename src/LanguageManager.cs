@@ -92,9 +92,7 @@ public class LanguageManager
             Debug.LogError(string.Format("ID = {0} Language Not Found", id));
         }
 
-        Sprite sp = AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, path);
-
-        return sp;
+        return AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, path);
     }
 
     /// <summary>

@@ -19,8 +19,7 @@ public class LockSetItemBase : LockBase
 
         for (int i = 0; i < m_MyKey.Length; i++)
         {
-            int key = GameDataManager.GetMissionData(m_OpreationName + "Set" + i, -1);
-            m_MyKey[i] = key;
+            m_MyKey[i] = GameDataManager.GetMissionData(m_OpreationName + "Set" + i, -1);
         }
 
         if (m_CanGet)

@@ -57,9 +57,8 @@ public class UIRoot : MonoBehaviour
         else
         {
             cs.matchWidthOrHeight = 1;					//手机屏幕的宽比基础屏幕宽大，基于高度缩放
-            float scale1 = (float)Screen.width / 1136f;
-            float scale2 = (float)Screen.height / 640f;
-            float scale = (float)Screen.width / (1136f * scale2);
+            float heightScale = (float)Screen.height / 640f;
+            float scale = (float)Screen.width / (1136f * heightScale);
             m_FullScreenScale = new Vector3(scale, scale, 1);
             m_FullScreenSize = new Vector2(1136 * scale, 640f * scale);
         }
@@ -75,10 +74,9 @@ public class UIRoot : MonoBehaviour
         m_LoadingBg.enabled = true;
         m_PopScaleTweener = m_PopScaleTrans.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack).SetAutoKill(false).Pause();
 
-        var go = m_PopCloseMask.rectTransform;
         Vector2 size = m_FullScreenSize;
         m_LoadingBg.rectTransform.sizeDelta = size;
-        go.sizeDelta = size;
+        m_PopCloseMask.rectTransform.sizeDelta = size;
     }
 
     public void ShowFloatingText(TextID textId, bool restart = true)

@@ -18,7 +18,7 @@ public class Window_Aprise: WindowBase
         m_MaskTrans.sizeDelta = UIRoot.Instance.m_FullScreenSize;
         m_ApriseText.SetText(TextID.BtnAppraise);
         m_CancelText.SetText(TextID.BtnCancel);
-        m_ContentText.text = LanguageManager.Instance.GetText("" + 2049);
+        m_ContentText.text = LanguageManager.Instance.GetText("2049");
         UIRoot.Instance.HideBlack(true);
     }
 

@@ -58,7 +58,7 @@ public class Window_Common : WindowBase
 
     public void RefreshName(MissionBase Mission)
     {
-        m_MissionNameID = ((MissionName)((int)Mission.m_MissionName + 150)).ToString();
+        m_MissionNameID = ((int)Mission.m_MissionName + 150).ToString();
         m_MissionNameText.text = LanguageManager.Instance.GetText(m_MissionNameID);
     }
 
