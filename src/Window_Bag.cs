@@ -182,10 +182,10 @@ public class Window_Bag : WindowBase
 
         Sort();
 
-        if (m_ItemCount > 6)
+        if (m_ItemCount > ItemCount)
         {
             m_ScroolRect.movementType = ScrollRect.MovementType.Clamped;
-            int offsetY = (int)(m_ItemSpacing * (m_ItemCount - 6));
+            int offsetY = m_ItemSpacing * (m_ItemCount - ItemCount);
             DOTween.Kill(m_VerticalTrans);
             m_VerticalTrans.DOAnchorPosY(offsetY, 0.1f).OnComplete(()=> {
                 m_ScroolRect.movementType = ScrollRect.MovementType.Elastic;
@@ -370,7 +370,7 @@ public class Window_Bag : WindowBase
         {
             Item.gameObject.SetActive(false);
             m_ScroolRect.movementType = ScrollRect.MovementType.Clamped;
-            int offsetY = (int)(m_ItemSpacing * (m_ItemCount - 6));
+            int offsetY = m_ItemSpacing * (m_ItemCount - ItemCount);
             DOTween.Kill(m_VerticalTrans);
             m_VerticalTrans.DOAnchorPosY(offsetY, 0.1f).OnComplete(()=> {
                 m_ScroolRect.movementType = ScrollRect.MovementType.Elastic;

@@ -69,7 +69,7 @@ public class Window_CW : WindowBase
         OpenCWOk();
     }
 
-    public void ShowCongratulation(System.Action m_SelectFinishCallBack)
+    public void ShowCongratulation(System.Action selectFinishCallBack)
     {
         m_CWTitleText.SetText(TextID.CongratulationTitle);
         m_CWContent.SetText(TextID.CongratulationContent);
@@ -82,7 +82,7 @@ public class Window_CW : WindowBase
         {
             GameManager.Instance.BackToStart();
         };
-        m_CancelCallback += m_SelectFinishCallBack;
+        m_CancelCallback += selectFinishCallBack;
         m_YesCallback += m_CancelCallback;
     }
 
@@ -96,7 +96,7 @@ public class Window_CW : WindowBase
         else
         {
             m_CWTitleText.text = string.Empty;
-            m_CWContent.text = LanguageManager.Instance.GetText("105").Replace("[consume]", ConsumeNum.ToString());
+            m_CWContent.text = LanguageManager.Instance.GetText(((int)TextID.UseGoldContent).ToString()).Replace("[consume]", ConsumeNum.ToString());
             OpenCWYesNo();
             m_YesCallback = YesCallback;
             m_YesCallback += delegate ()
@@ -134,14 +134,14 @@ public class Window_CW : WindowBase
         GameDataManager.Gold += Num;
         WindowManager.Instance.GetWindow<Window_Store>(WindowName.Window_Store).m_GoldCount.text = GameDataManager.Gold.ToString();
         m_CWTitleText.SetText(TextID.CongratulationTitle);
-        m_CWContent.text = LanguageManager.Instance.GetText("110").Replace("[num]", Num.ToString());
+        m_CWContent.text = LanguageManager.Instance.GetText(((int)TextID.RewardGold).ToString()).Replace("[num]", Num.ToString());
         OpenCWOk();
     }
 
     public void ShowADConfirm(int Num)
     {
         m_CWTitleText.SetText(TextID.TrapedTitle);
-        m_CWContent.text = LanguageManager.Instance.GetText("106").Replace("[num]", Num.ToString());
+        m_CWContent.text = LanguageManager.Instance.GetText(((int)TextID.AdRewardGold).ToString()).Replace("[num]", Num.ToString());
         OpenCWYesNo();
         m_YesCallback = delegate ()
         {
@@ -158,7 +158,7 @@ public class Window_CW : WindowBase
                         window_Store.UpdateFreeGoldBtn();
                         window_Store.m_GoldCount.text = GameDataManager.Gold.ToString();
                     }
-                    UIRoot.Instance.ShowFloatingText(LanguageManager.Instance.GetText("110").Replace("[num]", Num.ToString()), true);
+                    UIRoot.Instance.ShowFloatingText(LanguageManager.Instance.GetText(((int)TextID.RewardGold).ToString()).Replace("[num]", Num.ToString()), true);
                 }
                 else
                 {
@@ -171,7 +171,7 @@ public class Window_CW : WindowBase
     public void ShowAppraiseConfirm(int Num)
     {
         m_CWTitleText.text = string.Empty;
-        m_CWContent.text = LanguageManager.Instance.GetText("118").Replace("[num]", Num.ToString());
+        m_CWContent.text = LanguageManager.Instance.GetText(((int)TextID.ApriseContent).ToString()).Replace("[num]", Num.ToString());
         OpenCWYesNo();
         m_YesCallback = delegate ()
         {
@@ -181,7 +181,7 @@ public class Window_CW : WindowBase
             Window_Store window_Store = WindowManager.Instance.GetWindow<Window_Store>(WindowName.Window_Store);
             window_Store.m_GoldCount.text = GameDataManager.Gold.ToString();
             window_Store.m_AppraiseGo.SetActive(false);
-            UIRoot.Instance.ShowFloatingText(LanguageManager.Instance.GetText("110").Replace("[num]", Num.ToString()), true);        
+            UIRoot.Instance.ShowFloatingText(LanguageManager.Instance.GetText(((int)TextID.RewardGold).ToString()).Replace("[num]", Num.ToString()), true);        
         };
     }
 
@@ -213,7 +213,7 @@ public class Window_CW : WindowBase
     public void ShowSkipConfirm(int ConsumeNum, System.Action YesCallback)
     {
         m_CWTitleText.text = string.Empty;
-        m_CWContent.text = LanguageManager.Instance.GetText("109").Replace("[consume]", ConsumeNum.ToString());
+        m_CWContent.text = LanguageManager.Instance.GetText(((int)TextID.SkipContent).ToString()).Replace("[consume]", ConsumeNum.ToString());
         OpenCWYesNo();
         m_CWYesText.SetText(TextID.BtnSkip);
         m_YesCallback = delegate ()
