@@ -1,4 +1,4 @@
-// Jobs 17–20 in a mission: hints (Window_Tips), skipping a puzzle, and the bag (Window_Bag) with its
+// In a mission: hints (Window_Tips), skipping a puzzle, and the bag (Window_Bag) with its
 // big pictures, combining, splitting and bag pops; then the bag's and the hint list's rules.
 using System.Linq;
 using UnityEngine;

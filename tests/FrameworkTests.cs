@@ -1,4 +1,4 @@
-// Jobs 56 and 57: AssetBundleManager's loads and scene loads, HttpRequestManager.Request; CoroutineManager's frame delay.
+// AssetBundleManager's loads and scene loads, HttpRequestManager.Request; CoroutineManager's frame delay.
 using System;
 using System.Collections.Generic;
 using System.Net;

@@ -1,4 +1,4 @@
-// Jobs 28-41: the puzzles. Each is built as a mission prefab holds it (inactive in the mission, its
+// The puzzles. Each is built as a mission prefab holds it (inactive in the mission, its
 // triggers, key and operation name), Init'ed as MissionBase does, opened through MissionManager,
 // driven by its buttons and drags, and built again after the mission is loaded again.
 using System;

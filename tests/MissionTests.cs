@@ -1,4 +1,4 @@
-// Jobs 21-27: conversations, panels and pop-ups, pause, the click effect, story animations,
+// Conversations, panels and pop-ups, pause, the click effect, story animations,
 // the missions' own methods, Window_CW's other messages and Window_Aprise.
 using System.Linq;
 using UnityEngine;

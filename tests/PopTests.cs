@@ -1,4 +1,4 @@
-// Jobs 42–47: the puzzles and pops, built as a mission prefab holds them, opened through MissionManager.
+// The puzzles and pops, built as a mission prefab holds them, opened through MissionManager.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 48–53: the scene pieces, built as a mission prefab holds them, in a booted game.
+// The scene pieces, built as a mission prefab holds them, in a booted game.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,4 +1,4 @@
-// Jobs 1 and 2: the start, and progress kept in the saves.
+// The start, and progress kept in the saves.
 using System.Globalization;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 9, 13-16 (restore, the store, free gold, rating), 54 (ads) and 55 (AiBei payment), and their rules.
+// Restore, the store, free gold, rating, ads and AiBei payment, and their rules.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 3–8 and 10–12: the title (Window_Start) and the settings (Window_Setting), driven through
+// The title (Window_Start) and the settings (Window_Setting), driven through
 // their buttons' methods after the real boot.
 using System.Globalization;
 using System.IO;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's prefab assets: builds a prefab (a template outside the scene) from
-// a view file, prefabs/<Name>.json, in the form STANDIN.md gives:
+// a view file, prefabs/<Name>.json, in this form:
 //   { "components": { "TypeName": { "field": value } }, "children": [ { "name", "active", "components", "children" } ] }
 // A reference field takes a name (or a list of names) of an object of the prefab, or of an asset.
 // A component or GameObject field left out is a blank placeholder child named after the field;
