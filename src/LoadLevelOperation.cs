@@ -15,7 +15,7 @@ public class LoadLevelOperation : LoadOperationBase
     {
         return m_Request.progress;
     }
-    public override bool IsDown()
+    public override bool IsDone()
     {
         if (m_Request.isDone)
         {

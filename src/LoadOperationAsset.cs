@@ -27,7 +27,7 @@ public partial class LoadAssetOperation : LoadAssetOperationBase
        return m_Request.progress;
     }
 
-    public override bool IsDown()
+    public override bool IsDone()
     {
         if (m_Request.isDone)
         {

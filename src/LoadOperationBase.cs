@@ -9,7 +9,7 @@ public abstract class LoadOperationBase : IEnumerator
     /// 返回是否加载完毕
     /// </summary>
     /// <returns></returns>
-    public abstract bool IsDown();
+    public abstract bool IsDone();
 
     /// <summary>
     /// 获取当前进度
@@ -23,7 +23,7 @@ public abstract class LoadOperationBase : IEnumerator
 
     public virtual bool MoveNext()
     {
-        return !IsDown();
+        return !IsDone();
     }
 
     public virtual void Reset()
